@@ -522,7 +522,7 @@ namespace PSoC_Programmer
 		{
 		}
 
-		public virtual void actSetMemList(List<MemDescriptors.CyMemBase> memTypesList, bool isScannedFromHex, bool selectDefaults)
+		public virtual void actSetMemList(List<ProgrammerLibrary.MemDescriptors.CyMemBase> memTypesList, bool isScannedFromHex, bool selectDefaults)
 		{
 		}
 
@@ -803,6 +803,17 @@ namespace PSoC_Programmer
                 return;
 
             x_AcquireSoftReset.Enabled = state;
+		}
+
+		/// <summary>
+		/// Offers the soft-reset acquire mode at all, or hides it.
+		/// </summary>
+		public virtual void actSetSoftResetEnabled(bool state)
+		{
+            if (x_AcquireSoftReset == null)
+                return;
+
+            x_AcquireSoftReset.Visible = state;
 		}
 
 		public virtual void actEnableAcquirePowerCycle(bool state)

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using JTAGAVRISP;
 
 
 namespace PSoC_Programmer

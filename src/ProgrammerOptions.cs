@@ -1,6 +1,5 @@
 using System.Net.NetworkInformation;
 using Microsoft.Win32;
-using JTAGAVRISP;
 
 namespace PSoC_Programmer
 {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using RemoteTester;
 using System.Windows.Forms;
 using System.IO;
-using IProgrammerLibrary;
-using Cypress.Viewer;
+using PP_COM_Wrapper;
+using ProgrammerLibrary;
 
 namespace PSoC_Programmer
 {
@@ -786,7 +786,7 @@ namespace PSoC_Programmer
         /// Sets the active view
         /// </summary>
         /// <param name="view">view to activate</param>
-        public int SetView(enumViews1 view)
+        public int SetView(enumViews view)
         {
             if (formMain.InvokeRequired == true)
             {
@@ -801,7 +801,7 @@ namespace PSoC_Programmer
         /// <summary>
         /// Synced core for SetView
         /// </summary>
-        private int Synced_SetView(enumViews1 view)
+        private int Synced_SetView(enumViews view)
         {
             doc.actSetView(view);
             return 0;
@@ -1012,7 +1012,7 @@ namespace PSoC_Programmer
         /// </summary>
         private delegate int DelegateOutStrArr(out String[] data);
 
-        private delegate int DelegateOneViewParam(enumViews1 view);
+        private delegate int DelegateOneViewParam(enumViews view);
 
         private delegate int DelegateOneBoolParam(bool state);
 

@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using ProgrammerLibrary;
+using PSoC_Programmer;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PSoC_Programmer.Tests
+{
+    /// <summary>
+    /// The program as Program.Main joins it: FormMain run on an STA thread of its own, with the
+    /// settings under a key of the tests.
+    /// </summary>
+    public sealed class TestApp : IDisposable
+    {
+        public const string Port = "SimProg/1A2B3C4D";
+        public FormMain Form;
+        public Document Doc;
+        private readonly Thread thread;
+
+        public TestApp(bool fKeepSettings = false)
+        {
+            ProgrammerSettings.KeyName = @"Software\PSoC_Programmer_Tests";
+            if (!fKeepSettings)
+                Registry.CurrentUser.DeleteSubKeyTree(ProgrammerSettings.KeyName, false);
+            ManualResetEvent shown = new ManualResetEvent(false);
+            thread = new Thread(delegate ()
+            {
+                Form = new FormMain();
+                Program.frmMain = Form;
+                Form.Shown += delegate { shown.Set(); };
+                Application.Run(Form);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(shown.WaitOne(30000));
+            Doc = (Document)Form.GetDocument();
+        }
+
+        public T Ui<T>(Func<T> function)
+        {
+            return (T)Form.Invoke(function);
+        }
+
+        public void Ui(Action action)
+        {
+            Form.Invoke(action);
+        }
+
+        /// <summary>
+        /// Starts an operation on the form's thread, waits for its end and returns its result.
+        /// </summary>
+        public int Run(Action<Document> operation)
+        {
+            Ui(() => operation(Doc));
+            while (Doc.IsBusy())
+                Thread.Sleep(10);
+            return Doc.GetLastOpResult();
+        }
+
+        public string Log()
+        {
+            return Ui(() => { Doc.actLogGridCopyAll(); return Doc.GetGridLogData(); });
+        }
+
+        public IEnumerable<T> Find<T>() where T : Control
+        {
+            return Ui(() => Descendants(Form).OfType<T>().ToList());
+        }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        public void Dispose()
+        {
+            if (!Form.IsDisposed)
+                Ui(() => Form.Close());
+            thread.Join();
+        }
+
+        /// <summary>
+        /// A HEX file of two flash ranges (0x0000: 1..32, 0x1000: 0xA0..0xAF) and 4 EEPROM bytes
+        /// behind an extended linear address record. The flash bytes sum to 0x0C88.
+        /// </summary>
+        public static string WriteHex(string name = "test.hex")
+        {
+            string path = Path.Combine(Path.GetTempPath(), name);
+            File.WriteAllLines(path, new[] {
+                Record(0x0000, 0, Enumerable.Range(1, 16)), Record(0x0010, 0, Enumerable.Range(17, 16)),
+                Record(0x1000, 0, Enumerable.Range(0xA0, 16)), Record(0, 4, new[] { 0x00, 0xF0 }),
+                Record(0x0000, 0, new[] { 0x55, 0x66, 0x77, 0x88 }), Record(0, 1, new int[0]) });
+            return path;
+        }
+
+        public static string Record(int address, int type, IEnumerable<int> data)
+        {
+            int[] bytes = new[] { data.Count(), address >> 8, address & 0xFF, type }.Concat(data).ToArray();
+            return ":" + string.Concat(bytes.Select(b => b.ToString("X2"))) + ((-bytes.Sum()) & 0xFF).ToString("X2");
+        }
+    }
+}
