@@ -174,10 +174,10 @@ namespace PP_COM_Wrapper
                 return "Protocol " + Protocol + " is not supported by the programmer or the target";
             if (Protocol == enumInterfaces.JTAG && jtagIds[jtagActive] != jtagIds[0])
                 return "The active JTAG device is not the target";
-            if (mode == "Power")
-                Power = CanSupplyPower;
-            if (CanSupplyPower && !Power)
-                return "Target is not powered";
+            // Power Detect waits for a supply that is on already; the other modes power the target.
+            if (mode == "PowerDetect" && CanSupplyPower && !Power)
+                return "No power detected on the target";
+            Power = CanSupplyPower;
             Running = false;
             return null;
         }

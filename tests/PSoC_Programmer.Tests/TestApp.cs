@@ -39,7 +39,7 @@ namespace PSoC_Programmer.Tests
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Assert.True(shown.WaitOne(30000));
+            Assert.True(shown.WaitOne(15000));
             Doc = (Document)Form.GetDocument();
         }
 
