@@ -85,7 +85,7 @@ namespace PSoC_Programmer
             InitializeComponent();
 
             // Set up style for columns 0 and 1 - a hexadecimal address
-            DataGridViewCellStyle addressHexStyle = new DataGridViewCellStyle();
+            DataGridViewCellStyle addressHexStyle = new DataGridViewCellStyle(drvAddressRanges.DefaultCellStyle);
             // This X8 format applies only to non-string cell values. Addresses are stored as
             // already-formatted strings, so it does not change them.
             addressHexStyle.Format = "X8";

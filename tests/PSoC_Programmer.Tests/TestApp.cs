@@ -14,15 +14,34 @@ using Xunit;
 namespace PSoC_Programmer.Tests
 {
     /// <summary>
-    /// The program as Program.Main joins it: FormMain run on an STA thread of its own, with the
-    /// settings under a key of the tests.
+    /// The program as Program.Main joins it: a FormMain, with the settings under a key of the
+    /// tests. Every test's form runs on one UI thread: Mono's X11 driver does not always see a
+    /// form of a later UI thread close.
     /// </summary>
     public sealed class TestApp : IDisposable
     {
         public const string Port = "SimProg/1A2B3C4D";
         public FormMain Form;
         public Document Doc;
-        private readonly Thread thread;
+        private static readonly Control uiThread = StartUiThread();
+
+        private static Control StartUiThread()
+        {
+            Control control = null;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread thread = new Thread(delegate ()
+            {
+                control = new Control();
+                control.Handle.ToInt64();
+                ready.Set();
+                Application.Run();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            return control;
+        }
 
         public TestApp(bool fKeepSettings = false)
         {
@@ -30,15 +49,13 @@ namespace PSoC_Programmer.Tests
             if (!fKeepSettings)
                 Registry.CurrentUser.DeleteSubKeyTree(ProgrammerSettings.KeyName, false);
             ManualResetEvent shown = new ManualResetEvent(false);
-            thread = new Thread(delegate ()
+            uiThread.Invoke(new MethodInvoker(delegate
             {
                 Form = new FormMain();
                 Program.frmMain = Form;
                 Form.Shown += delegate { shown.Set(); };
-                Application.Run(Form);
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
+                Form.Show();
+            }));
             Assert.True(shown.WaitOne(15000));
             Doc = (Document)Form.GetDocument();
         }
@@ -83,7 +100,6 @@ namespace PSoC_Programmer.Tests
         {
             if (!Form.IsDisposed)
                 Ui(() => Form.Close());
-            thread.Join();
         }
 
         /// <summary>

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using PSoC_Programmer;
+using Xunit;
+
+namespace PSoC_Programmer.Tests
+{
+    public class CustomChecksumTests
+    {
+        private static TestApp Programmed()
+        {
+            TestApp app = new TestApp();
+            app.Ui(() => app.Doc.actSetActivePort(TestApp.Port));
+            app.Ui(() => app.Doc.actSetHexFile(TestApp.WriteHex()));
+            Assert.Equal(0, app.Run(d => d.actProgram()));
+            return app;
+        }
+
+        /// <summary>
+        /// Opens the dialog as the tool bar does and returns it once shown, with its Calculate button.
+        /// </summary>
+        private static frmCustomChecksum OpenDialog(TestApp app, out Button calculate)
+        {
+            app.Form.BeginInvoke(new MethodInvoker(() => app.Doc.actCustomChecksum()));
+            frmCustomChecksum dialog = null;
+            while (dialog == null)
+            {
+                Thread.Sleep(100);
+                dialog = app.Ui(() => Application.OpenForms.OfType<frmCustomChecksum>().FirstOrDefault(f => f.Visible));
+            }
+            calculate = app.Ui(() => dialog.Controls.Find("btnCalculateChecksum", true).Cast<Button>().Single());
+            return dialog;
+        }
+
+        private static void Type(DataGridView grid, int row, int column, string text)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.NotifyCurrentCellDirty(true);
+            grid.EndEdit();
+        }
+
+        [Fact]
+        public void TheDialogsRangesGiveAChecksumEachAndATotal()
+        {
+            using (TestApp app = Programmed())
+            {
+                Button calculate;
+                List<uint[]> ranges;
+                uint[] total;
+                // The user types two ranges over the cached ones; a reversed one keeps Calculate disabled.
+                app.Doc.CacheCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x2000, 0x2003 }, new uint[] { 0x3000, 0x3003 } });
+                frmCustomChecksum dialog = OpenDialog(app, out calculate);
+                DataGridView grid = app.Ui(() => dialog.Controls.Find("drvAddressRanges", true).Cast<DataGridView>().Single());
+                app.Ui(() => { Type(grid, 0, 0, "0"); Type(grid, 0, 1, "1F"); Type(grid, 1, 0, "0x1000"); Type(grid, 1, 1, "FFF"); });
+                Assert.False(app.Ui(() => calculate.Enabled));
+                app.Ui(() => Type(grid, 1, 1, "100F"));
+                Assert.True(app.Ui(() => calculate.Enabled));
+                app.Ui(() => calculate.PerformClick());
+                while (app.Doc.GetCustomChecksumResults(out ranges, out total) < 0 || app.Doc.IsBusy())
+                    Thread.Sleep(10);
+
+                Assert.Equal(new uint[] { 0x0000, 0x001F, 528 }, ranges[0]);
+                Assert.Equal(new uint[] { 0x1000, 0x100F, 2680 }, ranges[1]);
+                Assert.Equal(new uint[] { 0x0000, 0x100F, 0x0C88 }, total);
+                Assert.Contains("Total: 0x00000C88", app.Log());
+            }
+        }
+
+        [Fact]
+        public void ExcludedRangesAreInvertedAndTheMaskApplies()
+        {
+            using (TestApp app = Programmed())
+            {
+                Assert.Equal(0, app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x0000, 0x001F } }));
+                Assert.Equal(0, app.Doc.actSetCustomChecksumIsIncludeRanges(false));
+                Assert.Equal(0, app.Doc.actSetCustomChecksumMask(0xFF));
+                // Off the form's thread, as RemoteTester calls it: no dialog.
+                app.Doc.actCustomChecksum();
+                while (app.Doc.IsBusy())
+                    Thread.Sleep(10);
+
+                List<uint[]> ranges;
+                uint[] total;
+                Assert.Equal(0, app.Doc.GetCustomChecksumResults(out ranges, out total));
+                Assert.Equal(new uint[] { 0x0020, 128 * 1024 - 1, 2680 & 0xFF }, ranges.Single());
+                Assert.Equal(2680u & 0xFF, total[2]);
+
+                Assert.True(app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x100, 0x0FF } }) < 0);
+            }
+        }
+    }
+}
