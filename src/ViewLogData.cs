@@ -551,7 +551,22 @@ namespace PSoC_Programmer
             lvi.state = value;
             // LVITEM is marshalled by reference, so its layout must match the native structure
             // field for field.
-            SendMessageLVItem(this.Handle, LVM_SETITEMSTATE, itemIndex, ref lvi);
+            IntPtr done = IntPtr.Zero;
+            try
+            {
+                done = SendMessageLVItem(this.Handle, LVM_SETITEMSTATE, itemIndex, ref lvi);
+            }
+            catch (DllNotFoundException)
+            {
+            }
+            // Without user32.dll (Mono: none, or a stub that returns 0) the ListView sets the
+            // selection itself; -1 is every item.
+            if (done == IntPtr.Zero)
+                for (int i = Math.Max(itemIndex, 0); i < (itemIndex < 0 ? VirtualListSize : itemIndex + 1); i++)
+                    if ((mask & value & LVIS_SELECTED) != 0)
+                        SelectedIndices.Add(i);
+                    else
+                        SelectedIndices.Remove(i);
         }
 
         /// <summary>

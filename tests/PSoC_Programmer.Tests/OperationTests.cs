@@ -27,13 +27,15 @@ namespace PSoC_Programmer.Tests
             using (TestApp app = new TestApp())
             {
                 string first = TestApp.WriteHex("first.hex"), second = TestApp.WriteHex("second.hex");
-                app.Ui(() => app.Doc.actSetHexFile(first));
+                app.Click(app.Item("&Open..."));
+                app.AnswerFileDialog("Open HEX file", first);
+                while (app.Doc.GetHexFile() != first)
+                    Thread.Sleep(50);
                 app.Ui(() => app.Doc.actSetHexFile(second));
                 Assert.Equal(new[] { second, first }, app.Doc.GetHexFileList().Take(2));
                 Assert.Contains("52 bytes in 4 records", app.Log());
 
-                ToolStripMenuItem recent = app.Ui(() => app.Find<MenuStrip>().Single().Items.Cast<ToolStripMenuItem>().First()
-                    .DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Recent Files"));
+                ToolStripMenuItem recent = (ToolStripMenuItem)app.Item("&Recent Files");
                 app.Ui(() => recent.DropDownItems.Cast<ToolStripItem>().Single(i => (string)i.Tag == first).PerformClick());
                 Assert.Equal(first, app.Doc.GetHexFile());
                 Assert.Equal(first, app.Doc.GetHexFileList()[0]);

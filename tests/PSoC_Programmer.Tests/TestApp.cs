@@ -86,6 +86,52 @@ namespace PSoC_Programmer.Tests
             return Ui(() => { Doc.actLogGridCopyAll(); return Doc.GetGridLogData(); });
         }
 
+        /// <summary>
+        /// Clicks the item whose text is given, from the form's thread, and returns at once: the
+        /// item may open a modal window.
+        /// </summary>
+        public void Click(ToolStripItem item)
+        {
+            Form.BeginInvoke(new MethodInvoker(item.PerformClick));
+        }
+
+        public ToolStripItem Item(string text)
+        {
+            return Ui(() => Descendants(Form).OfType<ToolStrip>().SelectMany(s => Items(s.Items)).First(i => i.Text == text));
+        }
+
+        private static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
+        {
+            return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripMenuItem ? Items(((ToolStripMenuItem)i).DropDownItems) : new ToolStripItem[0]));
+        }
+
+        /// <summary>
+        /// Waits for a modal window with this title and returns it.
+        /// </summary>
+        public Form WaitForWindow(string title)
+        {
+            for (int i = 0; i < 100; i++, Thread.Sleep(100))
+            {
+                Form window = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title && f.Visible));
+                if (window != null)
+                    return window;
+            }
+            throw new TimeoutException(title);
+        }
+
+        /// <summary>
+        /// Answers Mono's file dialog: types the path, clicks the Open or Save button.
+        /// </summary>
+        public void AnswerFileDialog(string title, string path)
+        {
+            Form dialog = WaitForWindow(title);
+            Ui(delegate
+            {
+                Descendants(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Descendants(dialog).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+            });
+        }
+
         public IEnumerable<T> Find<T>() where T : Control
         {
             return Ui(() => Descendants(Form).OfType<T>().ToList());
