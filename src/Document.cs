@@ -438,8 +438,6 @@ namespace PSoC_Programmer
             Log("Port " + port, "Connected, firmware " + programmer.FirmwareVersion, LogRowType.SUCCESS);
             actSetProtocol(programmer.SupportsProtocol(protocol) ? protocol : enumInterfaces.SWD);
             actEventConnectionStatus(1);
-            if (fAutoDetection)
-                DetectSocketChip();
             ShowPower();
 
             if (programmer.FirmwareVersion != Programmer.LatestFirmware)
@@ -549,6 +547,8 @@ namespace PSoC_Programmer
             string[] families = GetFamilyList();
             ToViews(v => v.actLoadFamilyList(families));
             actSetActiveFamily(families.Contains(Get(familyByProtocol, protocol)) ? Get(familyByProtocol, protocol) : families[0]);
+            if (fAutoDetection && programmer != null)
+                DetectSocketChip();
             UpdateEnables();
         }
 

@@ -48,7 +48,7 @@ namespace PSoC_Programmer.Tests
                 Assert.False(app.Ui(() => item("Save").Enabled));
                 string file = Path.Combine(Path.GetTempPath(), "log-saved-as.txt");
                 File.Delete(file);
-                app.Click(item("Save As..."));
+                app.Click(item("Save As...").PerformClick);
                 app.AnswerFileDialog("Save Log As...", file);
                 while (!File.Exists(file))
                     Thread.Sleep(50);
@@ -101,7 +101,7 @@ namespace PSoC_Programmer.Tests
         {
             using (TestApp app = new TestApp())
             {
-                app.Click(app.Item("&About..."));
+                app.Click(app.Item("&About...").PerformClick);
                 Form about = app.WaitForWindow("About");
                 string text = (string)about.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about);
                 Assert.Contains("Version " + typeof(Document).Assembly.GetName().Version, text);

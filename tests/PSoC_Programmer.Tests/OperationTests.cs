@@ -27,7 +27,7 @@ namespace PSoC_Programmer.Tests
             using (TestApp app = new TestApp())
             {
                 string first = TestApp.WriteHex("first.hex"), second = TestApp.WriteHex("second.hex");
-                app.Click(app.Item("&Open..."));
+                app.Click(app.Item("&Open...").PerformClick);
                 app.AnswerFileDialog("Open HEX file", first);
                 while (app.Doc.GetHexFile() != first)
                     Thread.Sleep(50);

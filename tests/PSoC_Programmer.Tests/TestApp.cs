@@ -87,12 +87,11 @@ namespace PSoC_Programmer.Tests
         }
 
         /// <summary>
-        /// Clicks the item whose text is given, from the form's thread, and returns at once: the
-        /// item may open a modal window.
+        /// Clicks on the form's thread and returns at once: the click may open a modal window.
         /// </summary>
-        public void Click(ToolStripItem item)
+        public void Click(MethodInvoker click)
         {
-            Form.BeginInvoke(new MethodInvoker(item.PerformClick));
+            Form.BeginInvoke(click);
         }
 
         public ToolStripItem Item(string text)
