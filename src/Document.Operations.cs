@@ -226,6 +226,15 @@ namespace PSoC_Programmer
             return E_FAIL;
         }
 
+        /// <summary>
+        /// Hands the progress to the views in steps of a percent: each is a call on the main form's thread.
+        /// </summary>
+        private void Progress(int value, int max)
+        {
+            if (max < 100 || value % (max / 100) == 0 || value == max)
+                actUpdateProgressBar(value, max);
+        }
+
         public void actAbort()
         {
             if (!fBusy)
@@ -277,7 +286,7 @@ namespace PSoC_Programmer
                         return Fail(string.Format("Cannot write at 0x{0:X8}", row.Key));
                     written++;
                 }
-                actUpdateProgressBar(i + 1, hexRows.Count);
+                Progress(i + 1, hexRows.Count);
             }
             return written;
         }
@@ -298,7 +307,7 @@ namespace PSoC_Programmer
                 for (int j = 0; j < target.Length; j++)
                     if (target[j] != row.Value[j])
                         return Fail(string.Format("Verify mismatch at 0x{0:X8}: 0x{1:X2} read, 0x{2:X2} expected", row.Key + j, target[j], row.Value[j]));
-                actUpdateProgressBar(i + 1, hexRows.Count);
+                Progress(i + 1, hexRows.Count);
             }
             return S_OK;
         }
@@ -393,7 +402,7 @@ namespace PSoC_Programmer
                     if (data == null)
                         return Fail(string.Format("Cannot read {0} at 0x{1:X8}: the chip is locked", memory.Name, memory.StartAddress + offset));
                     rows.Add(new KeyValuePair<uint, byte[]>(memory.StartAddress + offset, data));
-                    actUpdateProgressBar((int)offset, (int)memory.Size);
+                    Progress((int)(offset / Programmer.BlockSize) + 1, (int)(memory.Size / Programmer.BlockSize));
                 }
             readRows = rows;
             CacheReadLastOpType(true);
@@ -726,13 +735,13 @@ namespace PSoC_Programmer
         }
 
         /// <summary>
-        /// Opens the cached port unless it is open.
+        /// Opens the cached port, unless it is the open one.
         /// </summary>
         public int Cy_InitPSoC3()
         {
             if (mp3Handle != 0)
                 Log("Designer", string.Format("Programmer handle 0x{0:X}", mp3Handle), LogRowType.NOTE);
-            return IsPortOpened() ? S_OK : actSetActivePort(GetPortName());
+            return actSetActivePort(GetPortName());
         }
 
         public void Cy_PSoC3_Program()

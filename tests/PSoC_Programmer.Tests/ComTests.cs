@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using PP_COM_Wrapper;
+using ProgrammerLibrary;
+using PSoC_Programmer;
+using Xunit;
+
+namespace PSoC_Programmer.Tests
+{
+    public class ComTests : IProgrammerEvents
+    {
+        private readonly List<string> statuses = new List<string>();
+
+        public void OnStatusUpdate(int code, string param)
+        {
+            lock (statuses)
+                statuses.Add(code + " " + param);
+        }
+
+        private static GenProg Create(out Form form)
+        {
+            ProgrammerSettings.KeyName = @"Software\PSoC_Programmer_Tests";
+            Registry.CurrentUser.DeleteSubKeyTree(ProgrammerSettings.KeyName, false);
+            GenProg genProg = new GenProg();
+            form = (Form)typeof(GenProg).GetField("frmMain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(genProg);
+            return genProg;
+        }
+
+        private static bool Visible(Form form)
+        {
+            return (bool)form.Invoke(new Func<bool>(() => form.Visible));
+        }
+
+        [Fact]
+        public void AComClientDrivesTheHiddenProgram()
+        {
+            Form form;
+            IGenProg programmer = Create(out form);
+            Thread.Sleep(500);
+            Assert.False(Visible(form));
+            programmer.Advise(this);
+
+            string error;
+            Assert.True(programmer.AutoSetPortName("COM9") < 0);
+            Assert.Equal(0, programmer.GetLastError(out error));
+            Assert.Equal("No programmer at this port", error);
+            Assert.Equal(0, programmer.AutoSetPortName(TestApp.Port));
+            Assert.Equal(0, programmer.SetHexFilePath(TestApp.WriteHex()));
+            Assert.Equal(0, programmer.SetPower(enumVccSource.INT, CyVTargVoltage.VTARG_2_5));
+            Assert.Equal(0, programmer.SetProgramMode(enumProgramMode.PowerDetect));
+            Assert.Equal(0, programmer.SetVerification(enumSwitch.ON));
+            Assert.Equal(0, programmer.SetOverride(enumSwitch.ON));
+            Assert.Equal(0, programmer.SetAutoDetection(enumSwitch.OFF));
+
+            enumVccSource source;
+            CyVTargVoltage voltage;
+            enumProgramMode mode;
+            enumSwitch verification, overrides, detection;
+            programmer.GetPower(out source, out voltage);
+            programmer.GetProgramMode(out mode);
+            programmer.GetVerification(out verification);
+            programmer.GetOverride(out overrides);
+            programmer.GetAutoDetection(out detection);
+            Assert.Equal(new object[] { enumVccSource.INT, CyVTargVoltage.VTARG_2_5, enumProgramMode.PowerDetect, enumSwitch.ON, enumSwitch.ON, enumSwitch.OFF },
+                new object[] { source, voltage, mode, verification, overrides, detection });
+            Assert.True(Programmer.Open(TestApp.Port).Power);
+
+            Assert.Equal(0, programmer.AutoProgram());
+            Assert.Equal(0, programmer.AutoVerify());
+            Assert.Equal(0x0C88, programmer.AutoGetCheckSum());
+            Assert.Equal(0, programmer.StartProgram(TestApp.Port));
+            lock (statuses)
+                Assert.Contains((int)LogRowType.SUCCESS + " Program: Succeeded", statuses);
+            Assert.Equal(1, programmer.IsBusy());
+
+            Assert.Equal(0, programmer.AutoShowGUI());
+            Assert.True(Visible(form));
+            Assert.Equal(0, programmer.AutoHideGUI());
+            Assert.False(Visible(form));
+
+            // The program closes itself when its client process ends.
+            Process client = Process.Start("sleep", "1");
+            Assert.Equal(0, programmer._StartSelfTerminator(client.Id));
+            for (int i = 0; i < 100 && !form.IsDisposed; i++)
+                Thread.Sleep(100);
+            Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void TheComEnumsMapByMember()
+        {
+            Form form;
+            IGenProg programmer = Create(out form);
+            Assert.Equal(0, programmer.AutoSetPortName(TestApp.Port));
+            foreach (CyJtagClock clock in Enum.GetValues(typeof(CyJtagClock)))
+            {
+                CyJtagClock read;
+                Assert.Equal(0, programmer.SetClockSpeed(clock));
+                Assert.Equal(clock.ToString(), Programmer.Open(TestApp.Port).Clock.ToString());
+                programmer.GetClockSpeed(out read);
+                Assert.Equal(clock, read);
+            }
+            Assert.True(programmer.SetClockSpeed((CyJtagClock)3) < 0);
+
+            foreach (CyTransferMode protocol in Enum.GetValues(typeof(CyTransferMode)))
+            {
+                CyTransferMode read;
+                bool fSupported = protocol != CyTransferMode.SWD_SWV && protocol != CyTransferMode.IDLE;
+                Assert.Equal(fSupported, programmer.SetProtocol(protocol) == 0);
+                programmer.GetProtocol(out read);
+                if (fSupported)
+                    Assert.Equal(protocol, read);
+            }
+
+            Assert.Equal(0, programmer.AutoSetVoltage((short)CyVTargVoltage.VTARG_5_0));
+            Assert.Equal(enumVoltages.VOLT_50V, Programmer.Open(TestApp.Port).Voltage);
+            Assert.Equal(0, programmer.SetPower(enumVccSource.EXT, CyVTargVoltage.VTARG_1_8));
+            Assert.False(Programmer.Open(TestApp.Port).Power);
+            Assert.Equal(enumVoltages.VOLT_18V, Programmer.Open(TestApp.Port).Voltage);
+            Assert.Equal(0, programmer.SetPower(enumVccSource.INT, CyVTargVoltage.VTARG_OFF));
+            enumVccSource source;
+            CyVTargVoltage voltage;
+            programmer.GetPower(out source, out voltage);
+            Assert.Equal(CyVTargVoltage.VTARG_OFF, voltage);
+
+            Assert.Equal(0, programmer.StopPP());
+            Assert.True(form.IsDisposed);
+        }
+    }
+}
