@@ -337,8 +337,12 @@ namespace PSoC_Programmer
                 if ((hr = WriteRows(false)) < 0)
                     return hr;
                 Log("Program", hr + " records written", LogRowType.INFORMATION);
-                if (fVerification && (hr = VerifyRows()) < 0)
-                    return hr;
+                if (fVerification)
+                {
+                    if ((hr = VerifyRows()) < 0)
+                        return hr;
+                    Log("Program", "Verified", LogRowType.INFORMATION);
+                }
                 if (options.fChipLock && (!options.fPopupChipLock || Ask("Lock the chip? It can then only be erased.")))
                 {
                     programmer.Lock();

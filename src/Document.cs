@@ -797,7 +797,11 @@ namespace PSoC_Programmer
                 return;
             try
             {
-                Process.Start(frmMain.openDocsDialog.FileName);
+                // Off Windows the desktop's opener is xdg-open; Mono's shell execute does not reach it for a file.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start("xdg-open", "\"" + frmMain.openDocsDialog.FileName + "\"");
+                else
+                    Process.Start(frmMain.openDocsDialog.FileName);
             }
             catch (Exception ex)
             {

@@ -26,7 +26,7 @@ namespace JTAG_BUS_CONTROL
             list.CheckBoxes = true;
             list.FullRowSelect = true;
             foreach (string column in new[] { "Device", "ID", "IR", "DR" })
-                list.Columns.Add(column, 70);
+                list.Columns.Add(column, column == "ID" ? 100 : 55);
             list.ItemChecked += List_ItemChecked;
             Controls.Add(list);
             SetChain(new string[0], new ushort[0], new ushort[0], 0);

@@ -194,6 +194,16 @@ namespace PSoC_Programmer.Tests
                 app.Doc.actSetChipLock(false);
                 Assert.Equal(0, app.Run(d => d.actEraseAll()));
                 Assert.Equal(0, app.Run(d => d.actChecksum()));
+
+                // Auto reset lets the target run after programming.
+                app.Doc.CacheAutoReset(true);
+                Assert.Equal(0, app.Run(d => d.actProgram()));
+                Assert.True(programmer.Running);
+
+                // With firmware auto-update a connection upgrades an old firmware.
+                app.Doc.CacheFwAutoUpdate(true);
+                Assert.Equal(0, app.Run(d => d.actSetActivePort("SimKit/0E1F2A3B")));
+                Assert.Contains("Upgraded to " + Programmer.LatestFirmware, app.Log());
             }
         }
 

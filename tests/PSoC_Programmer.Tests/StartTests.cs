@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Win32;
+using ProgrammerLibrary;
 using PP_COM_Wrapper;
 using PSoC_Programmer;
 using Xunit;
@@ -25,9 +27,13 @@ namespace PSoC_Programmer.Tests
                 Assert.Equal(0, app.Ui(() => app.Doc.actSetActivePort(TestApp.Port)));
                 app.Ui(() => app.Doc.actSetVerificationOption(true));
                 app.Ui(() => app.Doc.actSetAcquireMode("Power"));
+                Assert.False(app.Find<RadioButton>().First(r => r.Text == "Soft Reset").Visible);
             }
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(ProgrammerSettings.KeyName))
+                key.SetValue("EnableSoftReset", 1, RegistryValueKind.DWord);
             using (TestApp app = new TestApp(true))
             {
+                Assert.True(app.Find<RadioButton>().First(r => r.Text == "Soft Reset").Visible);
                 Assert.True(app.Doc.IsPortOpened());
                 Assert.Equal(TestApp.Port, app.Doc.GetPortName());
                 Assert.True(app.Doc.GetVerificationOption());
