@@ -11,9 +11,7 @@ namespace PSoC_Programmer.Tests
     {
         private static TestApp Programmed()
         {
-            TestApp app = new TestApp();
-            app.Ui(() => app.Doc.actSetActivePort(TestApp.Port));
-            app.Ui(() => app.Doc.actSetHexFile(TestApp.WriteHex()));
+            TestApp app = TestApp.Connected();
             Assert.Equal(0, app.Run(d => d.actProgram()));
             return app;
         }

@@ -15,10 +15,8 @@ namespace PSoC_Programmer.Tests
         {
             string file = Path.Combine(Path.GetTempPath(), "chain.jtag");
             File.Delete(file);
-            using (TestApp app = new TestApp())
+            using (TestApp app = TestApp.Connected())
             {
-                app.Ui(() => app.Doc.actSetActivePort(TestApp.Port));
-                app.Ui(() => app.Doc.actSetHexFile(TestApp.WriteHex()));
                 Button enumerate = app.Find<Button>().Single(b => b.Text == "Enumerate");
                 Assert.False(app.Ui(() => enumerate.Parent.Enabled));
                 app.Ui(() => app.Doc.actSetProtocol(enumInterfaces.JTAG));

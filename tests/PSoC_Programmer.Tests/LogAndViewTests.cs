@@ -19,10 +19,8 @@ namespace PSoC_Programmer.Tests
         [Fact]
         public void LogRowsAreSelectedCopiedSavedAndCleared()
         {
-            using (TestApp app = new TestApp())
+            using (TestApp app = TestApp.Connected())
             {
-                app.Ui(() => app.Doc.actSetActivePort(TestApp.Port));
-                app.Ui(() => app.Doc.actSetHexFile(TestApp.WriteHex()));
                 ViewLogData log = app.Find<ViewLogData>().Single();
                 int rows = app.Ui(() => log.Items.Count);
                 Assert.True(rows >= 3);

@@ -13,14 +13,6 @@ namespace PSoC_Programmer.Tests
 {
     public class OperationTests
     {
-        private static TestApp Connected()
-        {
-            TestApp app = new TestApp();
-            app.Ui(() => app.Doc.actSetActivePort(TestApp.Port));
-            app.Ui(() => app.Doc.actSetHexFile(TestApp.WriteHex()));
-            return app;
-        }
-
         [Fact]
         public void HexFileLoadsFromTheRecentList()
         {
@@ -74,7 +66,7 @@ namespace PSoC_Programmer.Tests
         [Fact]
         public void ProgramVerifyChecksumReadEraseAndPatch()
         {
-            using (TestApp app = Connected())
+            using (TestApp app = TestApp.Connected())
             {
                 Assert.Equal(0, app.Run(d => d.actProgram()));
                 Assert.True(app.Doc.GetStatus(enumStatusBar.PASS));
@@ -110,7 +102,7 @@ namespace PSoC_Programmer.Tests
         [Fact]
         public void PowerFirmwareAndMemoryList()
         {
-            using (TestApp app = Connected())
+            using (TestApp app = TestApp.Connected())
             {
                 Assert.Equal(0, app.Ui(() => app.Doc.actTogglePower()));
                 Assert.True(app.Doc.GetStatus(enumStatusBar.POWERED));
@@ -142,7 +134,7 @@ namespace PSoC_Programmer.Tests
         [Fact]
         public void AbortEndsARunningProgramFailedAndOperationsWaitWhileBusy()
         {
-            using (TestApp app = Connected())
+            using (TestApp app = TestApp.Connected())
             {
                 string big = Path.Combine(Path.GetTempPath(), "big.hex");
                 File.WriteAllLines(big, Enumerable.Range(0, 2000).Select(i => TestApp.Record(i * 16, 0, Enumerable.Repeat(i & 0xFF, 16)))
@@ -165,7 +157,7 @@ namespace PSoC_Programmer.Tests
         [Fact]
         public void ProgrammerOptionsChangeWhatProgramDoes()
         {
-            using (TestApp app = Connected())
+            using (TestApp app = TestApp.Connected())
             {
                 Programmer programmer = Programmer.Open(TestApp.Port);
                 Assert.Equal(0, app.Run(d => d.actEraseAll()));
@@ -210,7 +202,7 @@ namespace PSoC_Programmer.Tests
         [Fact]
         public void AnotherDeviceFailsAcquireUnlessStrictIsOff()
         {
-            using (TestApp app = Connected())
+            using (TestApp app = TestApp.Connected())
             {
                 app.Ui(() => app.Doc.actSetActiveDevice("M3-256K"));
                 Assert.True(app.Run(d => d.actVerify()) < 0);

@@ -60,6 +60,17 @@ namespace PSoC_Programmer.Tests
             Doc = (Document)Form.GetDocument();
         }
 
+        /// <summary>
+        /// Started, connected to Port, with WriteHex's file loaded.
+        /// </summary>
+        public static TestApp Connected()
+        {
+            TestApp app = new TestApp();
+            app.Ui(() => app.Doc.actSetActivePort(Port));
+            app.Ui(() => app.Doc.actSetHexFile(WriteHex()));
+            return app;
+        }
+
         public T Ui<T>(Func<T> function)
         {
             return (T)Form.Invoke(function);
