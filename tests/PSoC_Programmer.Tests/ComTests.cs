@@ -16,7 +16,7 @@ namespace PSoC_Programmer.Tests
     {
         private readonly List<string> statuses = new List<string>();
 
-        public void OnStatusUpdate(int code, string param)
+        void IProgrammerEvents.OnStatusUpdate(int code, string param)
         {
             lock (statuses)
                 statuses.Add(code + " " + param);
