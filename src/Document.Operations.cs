@@ -62,7 +62,7 @@ namespace PSoC_Programmer
             ToViews(v => v.actSetHexFile(hexFile));
             UpdateHexFileList();
             Log("HEX file " + hexFile, string.Format("{0} bytes in {1} records", rows.Sum(r => r.Value.Length), rows.Count), LogRowType.INFORMATION);
-            lastOpResult = S_OK;
+            Succeeded();
             actEventHexFilePresence(true);
         }
 
@@ -164,10 +164,11 @@ namespace PSoC_Programmer
         /// </summary>
         private void RunOperation(string name, Func<int> operation)
         {
-            if (fBusy)
+            // An automation call can start an operation while another runs: it runs after that one.
+            while (fBusy)
             {
-                Error(name, "Another operation is running");
-                return;
+                Application.DoEvents();
+                Thread.Sleep(10);
             }
             fBusy = true;
             fAbort = false;
@@ -496,6 +497,29 @@ namespace PSoC_Programmer
             return lastChecksum;
         }
 
+        /// <summary>
+        /// Takes the target with the acquire mode, as the operations do first.
+        /// </summary>
+        public void actAcquire()
+        {
+            RunOperation("Acquire", Acquire);
+        }
+
+        /// <summary>
+        /// Resets the target so that it runs, as Program's auto reset does.
+        /// </summary>
+        public void actRun()
+        {
+            RunOperation("Run", delegate
+            {
+                if (programmer == null)
+                    return Fail("No port is open");
+                programmer.Reset();
+                Log("Run", "Target reset", LogRowType.INFORMATION);
+                return S_OK;
+            });
+        }
+
         public void actUpgradeFirmware()
         {
             RunOperation("Upgrade Firmware", delegate
@@ -676,8 +700,7 @@ namespace PSoC_Programmer
             string[] ids = jtagBus.Ids.Length == ir.Length ? jtagBus.Ids : ir.Select(x => "?").ToArray();
             jtagBus.SetChain(ids, ir, dr, activeDevice);
             Log("JTAG", "Active device " + activeDevice + " of " + ir.Length, LogRowType.INFORMATION);
-            lastOpResult = S_OK;
-            return S_OK;
+            return Succeeded();
         }
 
         /// <summary>

@@ -162,7 +162,10 @@ namespace PSoC_Programmer
                 actSetProtocol(protocol);
                 actSetClockSpeed(clock);
                 actSetVoltageSource(voltage);
-                actSetProtocolConnector(connector);
+                // A stored connector that is not offered is refused and the first one stays.
+                int storedConnector = connector;
+                actSetProtocolConnector(0);
+                actSetProtocolConnector(storedConnector);
                 actSetAcquireMode(acquireMode);
                 actSetVerificationOption(fVerification);
                 actSetAutoChipDetectionOption(fAutoDetection);
@@ -259,6 +262,16 @@ namespace PSoC_Programmer
             lastOpResult = E_FAIL;
             Log(action, message, LogRowType.ERROR);
             return E_FAIL;
+        }
+
+        /// <summary>
+        /// The end of an action that succeeded: no error of an earlier one is left.
+        /// </summary>
+        private int Succeeded()
+        {
+            lastError = string.Empty;
+            lastOpResult = S_OK;
+            return S_OK;
         }
 
         /// <summary>
@@ -418,7 +431,7 @@ namespace PSoC_Programmer
         public int actSetActivePort(string port)
         {
             if (programmer != null && programmer.PortName == port)
-                return S_OK;
+                return Succeeded();
             if (programmer != null)
                 actDisconnectPort();
 
@@ -439,6 +452,7 @@ namespace PSoC_Programmer
             actSetProtocol(programmer.SupportsProtocol(protocol) ? protocol : enumInterfaces.SWD);
             actEventConnectionStatus(1);
             ShowPower();
+            Succeeded();
 
             if (programmer.FirmwareVersion != Programmer.LatestFirmware)
             {
@@ -560,8 +574,18 @@ namespace PSoC_Programmer
             ToViews(v => v.actSetClockSpeed(clock));
         }
 
+        /// <summary>
+        /// The view offers the connectors 0 (5p) and 1 (10p); another is refused and not kept.
+        /// </summary>
         public void actSetProtocolConnector(int connector)
         {
+            if (connector != 0 && connector != 1)
+            {
+                Error("Connector " + connector, "Not one of the connectors offered");
+                lastOpResult = E_INVALIDARG;
+                return;
+            }
+            Succeeded();
             this.connector = connector;
             if (programmer != null)
                 programmer.Connector = connector;

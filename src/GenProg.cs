@@ -134,19 +134,23 @@ namespace PSoC_Programmer
         }
 
         /// <summary>
-        /// Powers the target, so that it runs.
+        /// Resets the target, so that it runs.
         /// </summary>
-        public int AutoRun()
-        {
-            return Call(() => { doc.actSetPower(true); return doc.GetStatus(enumStatusBar.POWERED) ? S_OK : E_FAIL; });
-        }
+        public int AutoRun() { return Wait(doc.actRun); }
 
         /// <summary>
         /// S_OK while an operation runs, else S_FALSE.
         /// </summary>
         public int IsBusy() { return doc.IsBusy() ? S_OK : S_FALSE; }
 
-        public int AutoAcquire(short mode) { return SetProgramMode((enumProgramMode)mode); }
+        /// <summary>
+        /// Acquires the target in this mode.
+        /// </summary>
+        public int AutoAcquire(short mode)
+        {
+            int hr = SetProgramMode((enumProgramMode)mode);
+            return hr < 0 ? hr : Wait(doc.actAcquire);
+        }
 
         public int SetProgramMode(enumProgramMode mode)
         {

@@ -632,7 +632,7 @@ namespace PSoC_Programmer
         private int Synced_SetProtocolConnector(int connector)
         {
             doc.actSetProtocolConnector(connector);
-            return 0;
+            return doc.GetLastOpResult();
         }
 
         /// <summary>
@@ -812,15 +812,15 @@ namespace PSoC_Programmer
         /// </summary>
         public int Exit()
         {
-            // Exit is marshalled like the other calls. Application.Exit closes the forms, so after
-            // this returns the remote object may no longer be usable.
+            // Exit is marshalled like the other calls. Closing the main form ends the program, so
+            // after this returns the remote object may no longer be usable.
             if (formMain.InvokeRequired == true)
             {
                 return (int)formMain.Invoke(new DelegateNoParam(this.Synced_Exit));
             }
             else
             {
-                Application.Exit();
+                formMain.Close();
                 return 0;
             }
         }
@@ -830,7 +830,9 @@ namespace PSoC_Programmer
         /// </summary>
         private int Synced_Exit()
         {
-            Application.Exit();
+            // Closing the form, not Application.Exit: Mono's Exit raises no FormClosed, which
+            // saves the settings and closes the port.
+            formMain.Close();
             return 0;
         }
 

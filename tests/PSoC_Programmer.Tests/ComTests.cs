@@ -49,10 +49,13 @@ namespace PSoC_Programmer.Tests
             Assert.True(programmer.AutoSetPortName("COM9") < 0);
             Assert.Equal(0, programmer.GetLastError(out error));
             Assert.Equal("No programmer at this port", error);
+            Assert.True(programmer.AutoAcquire((short)enumProgramMode.XRES) < 0);
             Assert.Equal(0, programmer.AutoSetPortName(TestApp.Port));
+            programmer.GetLastError(out error);
+            Assert.Equal(string.Empty, error);
             Assert.Equal(0, programmer.SetHexFilePath(TestApp.WriteHex()));
             Assert.Equal(0, programmer.SetPower(enumVccSource.INT, CyVTargVoltage.VTARG_2_5));
-            Assert.Equal(0, programmer.SetProgramMode(enumProgramMode.PowerDetect));
+            Assert.Equal(0, programmer.AutoAcquire((short)enumProgramMode.PowerDetect));
             Assert.Equal(0, programmer.SetVerification(enumSwitch.ON));
             Assert.Equal(0, programmer.SetOverride(enumSwitch.ON));
             Assert.Equal(0, programmer.SetAutoDetection(enumSwitch.OFF));
@@ -73,6 +76,8 @@ namespace PSoC_Programmer.Tests
             Assert.Equal(0, programmer.AutoProgram());
             Assert.Equal(0, programmer.AutoVerify());
             Assert.Equal(0x0C88, programmer.AutoGetCheckSum());
+            Assert.Equal(0, programmer.AutoRun());
+            Assert.True(Programmer.Open(TestApp.Port).Running);
             Assert.Equal(0, programmer.StartProgram(TestApp.Port));
             lock (statuses)
                 Assert.Contains((int)LogRowType.SUCCESS + " Program: Succeeded", statuses);

@@ -144,12 +144,11 @@ namespace PSoC_Programmer.Tests
                 Assert.True(app.Doc.IsBusy());
                 Assert.True(app.Doc.GetStatus(enumStatusBar.BUSY));
                 Assert.False(app.Find<ToolStrip>().First().Items.Cast<ToolStripItem>().Single(i => i.Text == "Program").Enabled);
-                app.Ui(() => app.Doc.actVerify());
-                Assert.Contains("Another operation is running", app.Log());
-
                 Thread.Sleep(100);
-                Assert.True(app.Run(d => d.actAbort()) < 0);
-                Assert.Equal("Aborted", app.Doc.GetLastError());
+                app.Ui(() => app.Doc.actAbort());
+                // Verify, started while Program runs, runs after it and gives its own result.
+                Assert.True(app.Run(d => d.actVerify()) < 0);
+                Assert.StartsWith("Verify mismatch", app.Doc.GetLastError());
                 Assert.Contains("Failed: Aborted", app.Log());
             }
         }
