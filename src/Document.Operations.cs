@@ -15,7 +15,7 @@ namespace PSoC_Programmer
     public partial class Document
     {
         /// <summary>
-        /// The loaded HEX file: one entry a data record, its address and its bytes.
+        /// The loaded HEX file: one entry per data record, its address and its bytes.
         /// </summary>
         private List<KeyValuePair<uint, byte[]>> hexRows;
         /// <summary>
@@ -595,6 +595,8 @@ namespace PSoC_Programmer
         /// </summary>
         private int CustomChecksum()
         {
+            customResults = null;
+            customTotal = null;
             int hr = Acquire();
             if (hr < 0)
                 return hr;
@@ -615,7 +617,7 @@ namespace PSoC_Programmer
                 Log("Custom Checksum", string.Format("0x{0:X8} - 0x{1:X8}: 0x{2:X8}", range[0], range[1], sum & customMask), LogRowType.INFORMATION);
             }
             customResults = results;
-            customTotal = new[] { ranges.Min(r => r[0]), ranges.Max(r => r[1]), total & customMask };
+            customTotal = new[] { ranges.Select(r => r[0]).DefaultIfEmpty().Min(), ranges.Select(r => r[1]).DefaultIfEmpty().Max(), total & customMask };
             Log("Custom Checksum", string.Format("Total: 0x{0:X8}", customTotal[2]), LogRowType.INFORMATION);
             return S_OK;
         }
@@ -694,7 +696,7 @@ namespace PSoC_Programmer
         public Int32 actJtagSetBusConfig(Int32 activeDevice, UInt16[] ir, UInt16[] dr)
         {
             if (ir == null || dr == null || ir.Length != dr.Length || activeDevice < 0 || activeDevice >= ir.Length)
-                return Error("JTAG", "IR and DR need one length a device, and the active device must be one of them");
+                return Error("JTAG", "IR and DR need one length per device, and the active device must be one of them");
             if (programmer != null && !programmer.SetJtagChain(activeDevice, ir, dr))
                 return Error("JTAG", "The IR lengths do not match the programmer's chain");
             string[] ids = jtagBus.Ids.Length == ir.Length ? jtagBus.Ids : ir.Select(x => "?").ToArray();
@@ -704,7 +706,7 @@ namespace PSoC_Programmer
         }
 
         /// <summary>
-        /// Writes "ACTIVE n", then one line a device: "ID IR DR".
+        /// Writes "ACTIVE n", then one line per device: "ID IR DR".
         /// </summary>
         public void actJtagSaveConfig(string filePath)
         {

@@ -453,6 +453,9 @@ namespace PSoC_Programmer
             actEventConnectionStatus(1);
             ShowPower();
             Succeeded();
+            // A chain set while no port was open is handed on now.
+            if (jtagBus.IrLengths.Length > 0)
+                actJtagSetBusConfig(jtagBus.ActiveDevice, jtagBus.IrLengths, jtagBus.DrLengths);
 
             if (programmer.FirmwareVersion != Programmer.LatestFirmware)
             {
@@ -627,7 +630,7 @@ namespace PSoC_Programmer
         public Int32 actSetChipLock(bool value) { options.fChipLock = value; return S_OK; }
 
         /// <summary>
-        /// The plainest dialog: one check box a programmer option.
+        /// The plainest dialog: one check box per programmer option.
         /// </summary>
         public void actProgrammerOptions()
         {

@@ -1,5 +1,5 @@
 // Stand-in for the JTAG_BUS_CONTROL assembly's chain control, which can't be had: a UserControl
-// listing the JTAG chain, one row a device (id, IR length, DR length), the active device checked.
+// listing the JTAG chain, one row per device (id, IR length, DR length), the active device checked.
 // Checking another row asks for it to become the active device.
 using System;
 using System.Windows.Forms;

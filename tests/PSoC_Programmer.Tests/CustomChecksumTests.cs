@@ -32,6 +32,17 @@ namespace PSoC_Programmer.Tests
             return dialog;
         }
 
+        /// <summary>
+        /// Runs the checksum off the form's thread, as RemoteTester calls it: no dialog.
+        /// </summary>
+        private static int Calculate(TestApp app, out List<uint[]> ranges, out uint[] total)
+        {
+            app.Doc.actCustomChecksum();
+            while (app.Doc.IsBusy())
+                Thread.Sleep(10);
+            return app.Doc.GetCustomChecksumResults(out ranges, out total);
+        }
+
         private static void Type(DataGridView grid, int row, int column, string text)
         {
             grid.CurrentCell = grid.Rows[row].Cells[column];
@@ -76,16 +87,22 @@ namespace PSoC_Programmer.Tests
                 Assert.Equal(0, app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x0000, 0x001F } }));
                 Assert.Equal(0, app.Doc.actSetCustomChecksumIsIncludeRanges(false));
                 Assert.Equal(0, app.Doc.actSetCustomChecksumMask(0xFF));
-                // Off the form's thread, as RemoteTester calls it: no dialog.
-                app.Doc.actCustomChecksum();
-                while (app.Doc.IsBusy())
-                    Thread.Sleep(10);
-
                 List<uint[]> ranges;
                 uint[] total;
-                Assert.Equal(0, app.Doc.GetCustomChecksumResults(out ranges, out total));
+                Assert.Equal(0, Calculate(app, out ranges, out total));
                 Assert.Equal(new uint[] { 0x0020, 128 * 1024 - 1, 2680 & 0xFF }, ranges.Single());
                 Assert.Equal(2680u & 0xFF, total[2]);
+
+                // Excluding the whole flash leaves no range and a total of 0.
+                app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0, 128 * 1024 - 1 } });
+                Assert.Equal(0, Calculate(app, out ranges, out total));
+                Assert.Empty(ranges);
+                Assert.Equal(0u, total[2]);
+
+                // A failed run leaves no results.
+                app.Doc.actSetCustomChecksumIsIncludeRanges(true);
+                app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x30000, 0x3000F } });
+                Assert.True(Calculate(app, out ranges, out total) < 0);
 
                 Assert.True(app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x100, 0x0FF } }) < 0);
             }

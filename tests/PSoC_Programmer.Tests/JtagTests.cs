@@ -58,15 +58,22 @@ namespace PSoC_Programmer.Tests
         }
 
         [Fact]
-        public void AMismatchedChainIsAnError()
+        public void AChainSetBeforeConnectingIsAppliedAndAMismatchIsAnError()
         {
             using (TestApp app = new TestApp())
             {
+                // A chain set before the port is open is handed to the programmer on connect.
+                Programmer.Open(TestApp.Port).SetJtagChain(0, new ushort[] { 4, 8 }, new ushort[] { 1, 1 });
+                Assert.Equal(0, app.Ui(() => app.Doc.actJtagSetBusConfig(1, new ushort[] { 4, 8 }, new ushort[] { 1, 1 })));
                 app.Ui(() => app.Doc.actSetActivePort(TestApp.Port));
                 app.Ui(() => app.Doc.actSetProtocol(enumInterfaces.JTAG));
+                app.Ui(() => app.Doc.actSetHexFile(TestApp.WriteHex()));
+                Assert.True(app.Run(d => d.actProgram()) < 0);
+                Assert.Contains("not the target", app.Doc.GetLastError());
+
                 Assert.True(app.Ui(() => app.Doc.actJtagSetBusConfig(0, new ushort[] { 4, 8 }, new ushort[] { 1 })) < 0);
                 Assert.True(app.Ui(() => app.Doc.actJtagSetBusConfig(2, new ushort[] { 4, 8 }, new ushort[] { 1, 1 })) < 0);
-                Assert.Contains("IR and DR need one length a device", app.Log());
+                Assert.Contains("IR and DR need one length per device", app.Log());
                 // The programmer's chain has other IR lengths.
                 Assert.True(app.Ui(() => app.Doc.actJtagSetBusConfig(0, new ushort[] { 5, 8 }, new ushort[] { 1, 1 })) < 0);
                 Assert.Equal(0, app.Ui(() => app.Doc.actJtagSetBusConfig(1, new ushort[] { 4, 8 }, new ushort[] { 1, 1 })));
