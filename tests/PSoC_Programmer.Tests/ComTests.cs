@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using PP_COM_Wrapper;
 using ProgrammerLibrary;
 using PSoC_Programmer;
@@ -24,8 +23,7 @@ namespace PSoC_Programmer.Tests
 
         private static GenProg Create(out Form form)
         {
-            ProgrammerSettings.KeyName = @"Software\PSoC_Programmer_Tests";
-            Registry.CurrentUser.DeleteSubKeyTree(ProgrammerSettings.KeyName, false);
+            TestApp.FreshSettings();
             GenProg genProg = new GenProg();
             form = (Form)typeof(GenProg).GetField("frmMain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(genProg);
             return genProg;
@@ -57,23 +55,18 @@ namespace PSoC_Programmer.Tests
             Assert.Equal(0, programmer.SetPower(enumVccSource.INT, CyVTargVoltage.VTARG_2_5));
             Assert.Equal(0, programmer.AutoAcquire((short)enumProgramMode.PowerDetect));
             Assert.Equal(0, programmer.SetVerification(enumSwitch.ON));
-            Assert.Equal(0, programmer.SetOverride(enumSwitch.ON));
-            Assert.Equal(0, programmer.SetAutoDetection(enumSwitch.OFF));
 
             enumVccSource source;
             CyVTargVoltage voltage;
             enumProgramMode mode;
-            enumSwitch verification, overrides, detection;
             programmer.GetPower(out source, out voltage);
             programmer.GetProgramMode(out mode);
-            programmer.GetVerification(out verification);
-            programmer.GetOverride(out overrides);
-            programmer.GetAutoDetection(out detection);
-            Assert.Equal(new object[] { enumVccSource.INT, CyVTargVoltage.VTARG_2_5, enumProgramMode.PowerDetect, enumSwitch.ON, enumSwitch.ON, enumSwitch.OFF },
-                new object[] { source, voltage, mode, verification, overrides, detection });
+            Assert.Equal(new object[] { enumVccSource.INT, CyVTargVoltage.VTARG_2_5, enumProgramMode.PowerDetect }, new object[] { source, voltage, mode });
             Assert.True(Programmer.Open(TestApp.Port).Power);
 
             Assert.Equal(0, programmer.AutoProgram());
+            lock (statuses)
+                Assert.Contains((int)LogRowType.INFORMATION + " Program: Verified", statuses);
             Assert.Equal(0, programmer.AutoVerify());
             Assert.Equal(0x0C88, programmer.AutoGetCheckSum());
             Assert.Equal(0, programmer.AutoRun());

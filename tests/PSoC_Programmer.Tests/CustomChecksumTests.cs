@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using PSoC_Programmer;
 using Xunit;
@@ -23,11 +22,7 @@ namespace PSoC_Programmer.Tests
         {
             app.Form.BeginInvoke(new MethodInvoker(() => app.Doc.actCustomChecksum()));
             frmCustomChecksum dialog = null;
-            while (dialog == null)
-            {
-                Thread.Sleep(100);
-                dialog = app.Ui(() => Application.OpenForms.OfType<frmCustomChecksum>().FirstOrDefault(f => f.Visible));
-            }
+            TestApp.WaitFor(() => (dialog = app.Ui(() => Application.OpenForms.OfType<frmCustomChecksum>().FirstOrDefault(f => f.Visible))) != null, "the custom checksum dialog");
             calculate = app.Ui(() => dialog.Controls.Find("btnCalculateChecksum", true).Cast<Button>().Single());
             return dialog;
         }
@@ -38,8 +33,7 @@ namespace PSoC_Programmer.Tests
         private static int Calculate(TestApp app, out List<uint[]> ranges, out uint[] total)
         {
             app.Doc.actCustomChecksum();
-            while (app.Doc.IsBusy())
-                Thread.Sleep(10);
+            TestApp.WaitFor(() => !app.Doc.IsBusy(), "the custom checksum's end");
             return app.Doc.GetCustomChecksumResults(out ranges, out total);
         }
 
@@ -58,8 +52,8 @@ namespace PSoC_Programmer.Tests
             using (TestApp app = Programmed())
             {
                 Button calculate;
-                List<uint[]> ranges;
-                uint[] total;
+                List<uint[]> ranges = null;
+                uint[] total = null;
                 // The user types two ranges over the cached ones; a reversed one keeps Calculate disabled.
                 app.Doc.CacheCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x2000, 0x2003 }, new uint[] { 0x3000, 0x3003 } });
                 frmCustomChecksum dialog = OpenDialog(app, out calculate);
@@ -69,8 +63,7 @@ namespace PSoC_Programmer.Tests
                 app.Ui(() => Type(grid, 1, 1, "100F"));
                 Assert.True(app.Ui(() => calculate.Enabled));
                 app.Ui(() => calculate.PerformClick());
-                while (app.Doc.GetCustomChecksumResults(out ranges, out total) < 0 || app.Doc.IsBusy())
-                    Thread.Sleep(10);
+                TestApp.WaitFor(() => app.Doc.GetCustomChecksumResults(out ranges, out total) >= 0 && !app.Doc.IsBusy(), "the custom checksum's results");
 
                 Assert.Equal(new uint[] { 0x0000, 0x001F, 528 }, ranges[0]);
                 Assert.Equal(new uint[] { 0x1000, 0x100F, 2680 }, ranges[1]);

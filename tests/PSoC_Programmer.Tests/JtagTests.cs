@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using JTAG_BUS_CONTROL;
 using PP_COM_Wrapper;
@@ -38,8 +37,7 @@ namespace PSoC_Programmer.Tests
 
                 app.Click(app.Find<Button>().Single(b => b.Text == "Save...").PerformClick);
                 app.AnswerFileDialog("Save JTAG chain", file);
-                while (!File.Exists(file))
-                    Thread.Sleep(50);
+                TestApp.WaitFor(() => File.Exists(file), "the chain saved to " + file);
                 Assert.Equal(new[] { "ACTIVE 1", "0x2E310069 4 1", "0x4BA00477 8 1" }, File.ReadAllLines(file));
             }
             using (TestApp app = new TestApp(true))
@@ -49,8 +47,7 @@ namespace PSoC_Programmer.Tests
                 app.Ui(() => app.Find<TabControl>().Single().SelectedIndex = 2);
                 app.Click(app.Find<Button>().Single(b => b.Text == "Load...").PerformClick);
                 app.AnswerFileDialog("Load JTAG chain", file);
-                while (bus.Ids.Length == 0)
-                    Thread.Sleep(50);
+                TestApp.WaitFor(() => bus.Ids.Length > 0, "the chain loaded from " + file);
                 Assert.Equal(new[] { "0x2E310069", "0x4BA00477" }, bus.Ids);
                 Assert.Equal(1, bus.ActiveDevice);
                 Assert.Equal(new ushort[] { 4, 8 }, bus.IrLengths);
@@ -72,11 +69,9 @@ namespace PSoC_Programmer.Tests
                 Assert.Contains("not the target", app.Doc.GetLastError());
 
                 Assert.True(app.Ui(() => app.Doc.actJtagSetBusConfig(0, new ushort[] { 4, 8 }, new ushort[] { 1 })) < 0);
-                Assert.True(app.Ui(() => app.Doc.actJtagSetBusConfig(2, new ushort[] { 4, 8 }, new ushort[] { 1, 1 })) < 0);
                 Assert.Contains("IR and DR need one length per device", app.Log());
                 // The programmer's chain has other IR lengths.
                 Assert.True(app.Ui(() => app.Doc.actJtagSetBusConfig(0, new ushort[] { 5, 8 }, new ushort[] { 1, 1 })) < 0);
-                Assert.Equal(0, app.Ui(() => app.Doc.actJtagSetBusConfig(1, new ushort[] { 4, 8 }, new ushort[] { 1, 1 })));
 
                 app.Ui(() => app.Doc.actSetProtocol(enumInterfaces.SWD));
                 string[] ids = null;

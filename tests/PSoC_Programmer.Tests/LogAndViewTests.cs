@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using ProgrammerLibrary;
 using PSoC_Programmer;
@@ -48,8 +47,7 @@ namespace PSoC_Programmer.Tests
                 File.Delete(file);
                 app.Click(item("Save As...").PerformClick);
                 app.AnswerFileDialog("Save Log As...", file);
-                while (!File.Exists(file))
-                    Thread.Sleep(50);
+                TestApp.WaitFor(() => File.Exists(file), "the log saved as " + file);
                 Assert.Equal(file, app.Doc.GetLogFile());
                 Assert.Equal(rows, File.ReadAllLines(file).Length);
                 Assert.Contains("Connected, firmware", File.ReadAllText(file));

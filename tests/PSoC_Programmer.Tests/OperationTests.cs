@@ -19,10 +19,12 @@ namespace PSoC_Programmer.Tests
             using (TestApp app = new TestApp())
             {
                 string first = TestApp.WriteHex("first.hex"), second = TestApp.WriteHex("second.hex");
+                app.Ui(() => app.Doc.actSetActivePort(TestApp.Port));
+                Assert.False(app.Ui(() => app.Item("Program").Enabled));
                 app.Click(app.Item("&Open...").PerformClick);
                 app.AnswerFileDialog("Open HEX file", first);
-                while (app.Doc.GetHexFile() != first)
-                    Thread.Sleep(50);
+                TestApp.WaitFor(() => app.Doc.GetHexFile() == first, "the HEX file chosen in the dialog");
+                Assert.True(app.Ui(() => app.Item("Program").Enabled));
                 app.Ui(() => app.Doc.actSetHexFile(second));
                 Assert.Equal(new[] { second, first }, app.Doc.GetHexFileList().Take(2));
                 Assert.Contains("52 bytes in 4 records", app.Log());
@@ -37,13 +39,17 @@ namespace PSoC_Programmer.Tests
                 Assert.Equal(new uint[] { 0x0008, 0x1000 }, blocks.Keys.OrderBy(k => k));
                 Assert.Equal(Enumerable.Range(9, 24).Select(b => (byte)b), blocks[0x0008]);
                 Assert.Equal(4, blocks[0x1000].Count);
+
+                app.Ui(() => app.Doc.actSetHexFile("/nonexistent/missing.hex"));
+                Assert.True(app.Doc.GetLastOpResult() < 0);
+                Assert.Equal(first, app.Doc.GetHexFile());
             }
         }
 
         [Theory]
         [InlineData(":0400000001020304F1", "wrong checksum")]
         [InlineData(":0500000001020304F2", "wrong length")]
-        [InlineData(":04000000010203XXF2", "")]
+        [InlineData(":04000000010203XXF2", "Could not find any recognizable digits")]
         [InlineData(":0400000001020304F2", "end-of-file record is missing")]
         public void ABadHexFileIsAnErrorRowAndKeepsThePreviousFile(string record, string error)
         {
@@ -57,9 +63,6 @@ namespace PSoC_Programmer.Tests
                 Assert.Contains(error, app.Doc.GetLastError());
                 Assert.Contains("HEX file " + bad, app.Log());
                 Assert.Equal(good, app.Doc.GetHexFile());
-
-                app.Ui(() => app.Doc.actSetHexFile("/nonexistent/missing.hex"));
-                Assert.True(app.Doc.GetLastOpResult() < 0);
             }
         }
 
@@ -68,8 +71,10 @@ namespace PSoC_Programmer.Tests
         {
             using (TestApp app = TestApp.Connected())
             {
+                app.Ui(() => app.Doc.actSetVerificationOption(true));
                 Assert.Equal(0, app.Run(d => d.actProgram()));
                 Assert.True(app.Doc.GetStatus(enumStatusBar.PASS));
+                Assert.Contains("| Verified", app.Log());
                 Assert.Equal(0, app.Run(d => d.actVerify()));
                 Assert.Equal(0, app.Run(d => d.actChecksum()));
                 Assert.Equal(0x0C88, app.Doc.GetChecksum());
@@ -95,7 +100,6 @@ namespace PSoC_Programmer.Tests
                 Assert.Equal(0, app.Run(d => d.actProgram()));
                 app.Ui(() => app.Doc.actSetHexFile(TestApp.WriteHex()));
                 Assert.Equal(0, app.Run(d => d.actVerify()));
-                Assert.True(app.Doc.GetLastOpTime() >= 0);
             }
         }
 

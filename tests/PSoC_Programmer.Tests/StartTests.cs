@@ -47,7 +47,8 @@ namespace PSoC_Programmer.Tests
         {
             using (TestApp app = new TestApp())
             {
-                Assert.Equal(0, app.Ui(() => app.Doc.actSetActivePort(TestApp.Port)));
+                ComboBox ports = app.Find<ComboBox>().First(c => c.Items.Contains(TestApp.Port));
+                app.Ui(() => ports.SelectedItem = TestApp.Port);
                 Assert.True(app.Doc.GetStatus(enumStatusBar.CONNECTED));
                 string version;
                 Assert.Equal(0, app.Doc.GetFirmwareVersion(out version));

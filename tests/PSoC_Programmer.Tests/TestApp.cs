@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -15,7 +16,7 @@ namespace PSoC_Programmer.Tests
 {
     /// <summary>
     /// The program as Program.Main joins it: a FormMain, with the settings under a key of the
-    /// tests. Every test's form runs on one UI thread: Mono's X11 driver does not always see a
+    /// test. Every test's form runs on one UI thread: Mono's X11 driver does not always see a
     /// form of a later UI thread close.
     /// </summary>
     public sealed class TestApp : IDisposable
@@ -24,6 +25,7 @@ namespace PSoC_Programmer.Tests
         public FormMain Form;
         public Document Doc;
         private static readonly Control uiThread = StartUiThread();
+        private static RegistryKey settingsKey;
 
         private static Control StartUiThread()
         {
@@ -43,11 +45,13 @@ namespace PSoC_Programmer.Tests
             return control;
         }
 
+        /// <summary>
+        /// A start with fKeepSettings reads what the previous one of its test saved.
+        /// </summary>
         public TestApp(bool fKeepSettings = false)
         {
-            ProgrammerSettings.KeyName = @"Software\PSoC_Programmer_Tests";
             if (!fKeepSettings)
-                Registry.CurrentUser.DeleteSubKeyTree(ProgrammerSettings.KeyName, false);
+                FreshSettings();
             ManualResetEvent shown = new ManualResetEvent(false);
             uiThread.Invoke(new MethodInvoker(delegate
             {
@@ -58,6 +62,29 @@ namespace PSoC_Programmer.Tests
             }));
             Assert.True(shown.WaitOne(15000));
             Doc = (Document)Form.GetDocument();
+        }
+
+        /// <summary>
+        /// Points the settings at a new key, out of reach of an earlier test's save that Mono may
+        /// still be writing, and holds it open: Mono then keeps it in memory, so a restart reads
+        /// what its close saved and not a file being written.
+        /// </summary>
+        public static void FreshSettings()
+        {
+            if (settingsKey != null)
+                settingsKey.Close();
+            ProgrammerSettings.KeyName = @"Software\PSoC_Programmer_Tests\" + Guid.NewGuid().ToString("N");
+            settingsKey = Registry.CurrentUser.CreateSubKey(ProgrammerSettings.KeyName);
+        }
+
+        /// <summary>
+        /// Waits for the condition; after 30 seconds it fails, naming what it waited for.
+        /// </summary>
+        public static void WaitFor(Func<bool> condition, string what)
+        {
+            for (Stopwatch watch = Stopwatch.StartNew(); !condition(); Thread.Sleep(10))
+                if (watch.Elapsed.TotalSeconds > 30)
+                    throw new TimeoutException(what);
         }
 
         /// <summary>
@@ -87,8 +114,7 @@ namespace PSoC_Programmer.Tests
         public int Run(Action<Document> operation)
         {
             Ui(() => operation(Doc));
-            while (Doc.IsBusy())
-                Thread.Sleep(10);
+            WaitFor(() => !Doc.IsBusy(), "the operation's end");
             return Doc.GetLastOpResult();
         }
 
