@@ -159,17 +159,25 @@ namespace PSoC_Programmer
         }
 
         /// <summary>
+        /// Waits, keeping the messages flowing, until no operation runs.
+        /// </summary>
+        public void WaitWhileBusy()
+        {
+            while (fBusy)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
         /// Runs an operation on a worker thread. Its end reaches the main form's thread, which
         /// sets the result, time, status and enable states.
         /// </summary>
         private void RunOperation(string name, Func<int> operation)
         {
             // An automation call can start an operation while another runs: it runs after that one.
-            while (fBusy)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            WaitWhileBusy();
             fBusy = true;
             fAbort = false;
             lastError = string.Empty;

@@ -73,11 +73,7 @@ namespace PSoC_Programmer
             return Call(delegate
             {
                 operation();
-                while (doc.IsBusy())
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
+                doc.WaitWhileBusy();
                 return doc.GetLastOpResult();
             });
         }
