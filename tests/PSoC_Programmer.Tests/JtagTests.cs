@@ -37,7 +37,7 @@ namespace PSoC_Programmer.Tests
 
                 app.Click(app.Find<Button>().Single(b => b.Text == "Save...").PerformClick);
                 app.AnswerFileDialog("Save JTAG chain", file);
-                TestApp.WaitFor(() => File.Exists(file), "the chain saved to " + file);
+                TestApp.WaitFor(() => app.Ui(() => File.Exists(file)), "the chain saved to " + file);
                 Assert.Equal(new[] { "ACTIVE 1", "0x2E310069 4 1", "0x4BA00477 8 1" }, File.ReadAllLines(file));
             }
             using (TestApp app = new TestApp(true))
@@ -47,7 +47,7 @@ namespace PSoC_Programmer.Tests
                 app.Ui(() => app.Find<TabControl>().Single().SelectedIndex = 2);
                 app.Click(app.Find<Button>().Single(b => b.Text == "Load...").PerformClick);
                 app.AnswerFileDialog("Load JTAG chain", file);
-                TestApp.WaitFor(() => bus.Ids.Length > 0, "the chain loaded from " + file);
+                TestApp.WaitFor(() => app.Ui(() => bus.Ids.Length > 0), "the chain loaded from " + file);
                 Assert.Equal(new[] { "0x2E310069", "0x4BA00477" }, bus.Ids);
                 Assert.Equal(1, bus.ActiveDevice);
                 Assert.Equal(new ushort[] { 4, 8 }, bus.IrLengths);

@@ -47,7 +47,7 @@ namespace PSoC_Programmer.Tests
                 File.Delete(file);
                 app.Click(item("Save As...").PerformClick);
                 app.AnswerFileDialog("Save Log As...", file);
-                TestApp.WaitFor(() => File.Exists(file), "the log saved as " + file);
+                TestApp.WaitFor(() => app.Ui(() => File.Exists(file)), "the log saved as " + file);
                 Assert.Equal(file, app.Doc.GetLogFile());
                 Assert.Equal(rows, File.ReadAllLines(file).Length);
                 Assert.Contains("Connected, firmware", File.ReadAllText(file));
