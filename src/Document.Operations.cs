@@ -669,8 +669,8 @@ namespace PSoC_Programmer
 
         public Int32 actSetCustomChecksumAddressRanges(List<UInt32[]> addressRanges)
         {
-            if (addressRanges == null || addressRanges.Any(r => r == null || r.Length != 2 || r[1] < r[0]))
-                return Error("Custom Checksum", "Each address range needs a start and an end not below it");
+            if (addressRanges == null || addressRanges.Any(r => r == null || r.Length != 2 || r[1] < r[0] || r[0] % 4 != 0 || (r[1] + 1) % 4 != 0))
+                return Error("Custom Checksum", "Each address range needs a word-aligned start and an end not below it that ends a word");
             CacheCustomChecksumAddressRanges(addressRanges);
             return S_OK;
         }

@@ -69,6 +69,7 @@ namespace PSoC_Programmer
             {
                 MessageBox.Show(strErrorMsg, "Error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Application.Exit();
+                return;
             }
 
             fStartedSuccessfully = true;
@@ -94,6 +95,8 @@ namespace PSoC_Programmer
 
         private void FormMain_Shown(object sender, EventArgs e)
         {
+            if (!fStartedSuccessfully)
+                return;
             // Pending messages, such as painting the just-shown window, are handled before the
             // settings read.
             Application.DoEvents();

@@ -427,7 +427,7 @@ namespace PSoC_Programmer
                 return;
             if (x_AcquireReset == null)
                 return;
-            if (x_AcquirePowerCycle == null)
+            if (x_AcquirePowerDetect == null)
                 return;
 
             // Mode names are matched case-sensitively. Any other string selects power cycle.
@@ -1063,10 +1063,15 @@ namespace PSoC_Programmer
             Pen line = new Pen(m_colorTl);
             g.DrawLine(line, 0, 0, r.Right, 0);
             g.DrawLine(line, 0, 0, 0, r.Bottom);
+            line.Dispose();
 
             line = new Pen(m_colorRb);
             g.DrawLine(line, r.Right - 1, r.Bottom - 1, 0, r.Bottom - 1);
             g.DrawLine(line, r.Right - 1, r.Bottom - 1, r.Right - 1, 0);
+            line.Dispose();
+            brush.Dispose();
+            stringBrush.Dispose();
+            stringFormat.Dispose();
         }
 
         protected void tsConnected_Paint(object sender, PaintEventArgs e)

@@ -45,18 +45,22 @@ namespace PSoC_Programmer
         public GenProg()
         {
             ManualResetEvent loaded = new ManualResetEvent(false);
+            bool fLoaded = false;
             Thread thread = new Thread(delegate ()
             {
                 frmMain = new FormMain();
                 frmMain.SetStartedAsCOM(true);
                 frmMain.ShowInTaskbar = false;
-                frmMain.Event_FormLoaded += delegate { loaded.Set(); };
+                frmMain.Event_FormLoaded += delegate { fLoaded = true; loaded.Set(); };
                 Application.Run(frmMain);
+                loaded.Set();
             });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             loaded.WaitOne();
+            if (!fLoaded)
+                throw new InvalidOperationException("The program failed to start");
             doc = (Document)frmMain.GetDocument();
         }
 

@@ -88,6 +88,8 @@ namespace PSoC_Programmer
         /// <param name="fileList">List of paths to be set</param>
         public void SetFileList(List<String> fileList)
         {
+            // A copy, as the list may be the one GetFileList returned.
+            fileList = new List<String>(fileList);
             FileList.Clear();
             for (int i = 0; i < fileList.Count; i++)
                 SetFile(fileList[fileList.Count - i - 1]);

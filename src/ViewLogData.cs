@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ProgrammerLibrary;
@@ -180,9 +181,8 @@ namespace PSoC_Programmer
         public void InsertLogEntry(string[] columns, LogRowType logRowType = LogRowType.INFORMATION)
         {
             BeginUpdate();
-            ListViewItem item = CreateRowItem(columns, logRowType);
-            // CreateRowItem returns null when fewer than two columns are given. The row is still
-            // cached, and OnRetrieveVirtualItem then leaves e.Item unset for it.
+            // CreateRowItem gives a row of fewer than two columns empty ones.
+            ListViewItem item = CreateRowItem(ref columns, logRowType);
             m_CachedData.Add(new LogRow(item, columns, logRowType));
             SetRowMaxLength(columns);
             try
@@ -218,7 +218,7 @@ namespace PSoC_Programmer
             for (int i = rows.Length - 1; i >= 0; --i)
             {
                 string[] columns = rows[i];
-                ListViewItem item = CreateRowItem(columns, LogRowType.INFORMATION);
+                ListViewItem item = CreateRowItem(ref columns, LogRowType.INFORMATION);
                 m_CachedData.Add(new LogRow(item, columns, LogRowType.INFORMATION));
                 SetRowMaxLength(columns);
                 // Set inside the loop so the size always matches the cache. Unlike the single-row
@@ -244,10 +244,11 @@ namespace PSoC_Programmer
         
         
         #region private functions 
-        private ListViewItem CreateRowItem(string[] columns, LogRowType logRowType)
+        private ListViewItem CreateRowItem(ref string[] columns, LogRowType logRowType)
         {
-            // Rows with fewer than two columns get no item.
-            if (columns == null || columns.Length < ColumnsCount) return null;
+            // Rows with fewer than two columns are given empty ones.
+            if (columns == null) return null;
+            if (columns.Length < ColumnsCount) columns = columns.Concat(Enumerable.Repeat(string.Empty, ColumnsCount - columns.Length)).ToArray();
 
             ListViewItem item = new ListViewItem(columns);
             string actionsColumnData = columns[ColumnIndexActions].Trim();
@@ -312,10 +313,10 @@ namespace PSoC_Programmer
                         if (secondCol.Width != secondColWidth) secondCol.Width = secondColWidth;
                     }
                 }
+                // Only the call that set the flag resets it, so nested calls during the width
+                // updates above are blocked.
+                m_IsResizing = false;
             }
-            // The flag is reset even when the guard skipped the work. Only nested calls during the
-            // width updates above are blocked.
-            m_IsResizing = false;
         }
 
         private void OnRetrieveVirtualItem(object sender, RetrieveVirtualItemEventArgs e)
@@ -382,8 +383,8 @@ namespace PSoC_Programmer
         {
             if (IsBusy) return;
 
-            e.Graphics.FillRectangle(new SolidBrush(SystemColors.Control), e.Bounds);
-            e.Graphics.DrawLine(new Pen(SystemColors.ButtonShadow), e.Bounds.X, e.Bounds.Y, e.Bounds.X, e.Bounds.Y + e.Bounds.Height);
+            e.Graphics.FillRectangle(SystemBrushes.Control, e.Bounds);
+            e.Graphics.DrawLine(SystemPens.ButtonShadow, e.Bounds.X, e.Bounds.Y, e.Bounds.X, e.Bounds.Y + e.Bounds.Height);
             TextRenderer.DrawText(e.Graphics, e.Header.Text, e.Font, e.Bounds, e.ForeColor, TextFormatFlags.VerticalCenter);
         }
 

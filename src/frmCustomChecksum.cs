@@ -226,7 +226,7 @@ namespace PSoC_Programmer
                     // The last chunk is clamped to endAddress when a full step would pass it.
                     // Example: 0x0000 to 0x0FFF with step 0x600 gives 0x0000-0x05FF and
                     // 0x0600-0x0BFF, then a clamped 0x0C00-0x0FFF.
-                    currentEndAddress = (currentStartAddress + delta <= endAddress || currentStartAddress >= endAddress)
+                    currentEndAddress = ((ulong)currentStartAddress + delta <= endAddress || currentStartAddress >= endAddress)
                         ? currentStartAddress + delta : endAddress;
                     addressRanges.Add(new uint[] { currentStartAddress, currentEndAddress });
                     // This can wrap past 0xFFFFFFFF when the span ends near the top of the address
@@ -352,7 +352,10 @@ namespace PSoC_Programmer
                     // A start address must be a multiple of 4. For example, 0x1004 passes and
                     // 0x1002 fails.
                     if (isCorrectAddress && startAddress % 4 != 0)
+                    {
                         error = "Value must point to the first byte in a word-aligned address (must end with ‘0’, ‘4’, ‘8’ or ‘C’)!";
+                        isCorrectAddress = false;
+                    }
                     cellStartAddress.ErrorText = error;
 
                     DataGridViewCell cellEndAddress = row.Cells[ColumnIndexEndAddress];
@@ -362,7 +365,10 @@ namespace PSoC_Programmer
                     // of 4. For example, 0x1003 passes. With 0xFFFFFFFF, end+1 wraps to 0, which
                     // also passes.
                     if (isCorrectEndAddress && (endAddress + 1) % 4 != 0)
+                    {
                         error = "Value must point to the last byte in a word-aligned address (must end with ‘3’, ‘7’, ‘B’ or ‘F’)!";
+                        isCorrectEndAddress = false;
+                    }
                     cellEndAddress.ErrorText = error;
 
                     hasError &= isCorrectAddress && isCorrectEndAddress;

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using PP_COM_Wrapper;
 using ProgrammerLibrary;
@@ -87,6 +89,24 @@ namespace PSoC_Programmer.Tests
             for (int i = 0; i < 100 && !form.IsDisposed; i++)
                 Thread.Sleep(100);
             Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void AFailedStartFailsTheCreationAndKeepsTheSettings()
+        {
+            TestApp.FreshSettings();
+            ProgrammerSettings.SetPort(TestApp.Port);
+            ProgrammerSettings.SetValue("Verification", "maybe");
+            Task.Run(delegate
+            {
+                Form error = null;
+                TestApp.WaitFor(() => (error = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Error!")) != null, "the error message");
+                error.Invoke(new MethodInvoker(error.Close));
+            });
+            Assert.Throws<InvalidOperationException>(() => new GenProg());
+            string port;
+            Assert.True(ProgrammerSettings.GetPort(out port));
+            Assert.Equal(TestApp.Port, port);
         }
 
         [Fact]

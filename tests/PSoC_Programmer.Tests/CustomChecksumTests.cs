@@ -60,7 +60,12 @@ namespace PSoC_Programmer.Tests
                 DataGridView grid = app.Ui(() => dialog.Controls.Find("drvAddressRanges", true).Cast<DataGridView>().Single());
                 app.Ui(() => { Type(grid, 0, 0, "0"); Type(grid, 0, 1, "1F"); Type(grid, 1, 0, "0x1000"); Type(grid, 1, 1, "FFF"); });
                 Assert.False(app.Ui(() => calculate.Enabled));
-                app.Ui(() => Type(grid, 1, 1, "100F"));
+                // An end that does not end a word, then a start that does not begin one, keep it disabled too.
+                app.Ui(() => Type(grid, 1, 1, "100E"));
+                Assert.False(app.Ui(() => calculate.Enabled));
+                app.Ui(() => { Type(grid, 1, 1, "100F"); Type(grid, 0, 0, "2"); });
+                Assert.False(app.Ui(() => calculate.Enabled));
+                app.Ui(() => Type(grid, 0, 0, "0"));
                 Assert.True(app.Ui(() => calculate.Enabled));
                 app.Ui(() => calculate.PerformClick());
                 TestApp.WaitFor(() => app.Doc.GetCustomChecksumResults(out ranges, out total) >= 0 && !app.Doc.IsBusy(), "the custom checksum's results");
@@ -98,6 +103,25 @@ namespace PSoC_Programmer.Tests
                 Assert.True(Calculate(app, out ranges, out total) < 0);
 
                 Assert.True(app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x100, 0x0FF } }) < 0);
+                Assert.True(app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x2, 0x1F } }) < 0);
+                Assert.True(app.Doc.actSetCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x0, 0x1E } }) < 0);
+            }
+        }
+
+        [Fact]
+        public void ASpanIsSplitIntoStepsUpToItsEnd()
+        {
+            using (TestApp app = new TestApp())
+            {
+                List<uint[]> ranges = app.Ui(delegate
+                {
+                    using (frmCustomChecksum dialog = new frmCustomChecksum())
+                    {
+                        dialog.SetAddressRanges(0x80000000, 0xFFFFFFFF, 0x60000000);
+                        return dialog.GetAddressRanges();
+                    }
+                });
+                Assert.Equal(new[] { new uint[] { 0x80000000, 0xDFFFFFFF }, new uint[] { 0xE0000000, 0xFFFFFFFF } }, ranges);
             }
         }
     }

@@ -56,6 +56,11 @@ namespace PSoC_Programmer.Tests
                 app.Ui(() => item("Save").PerformClick());
                 Assert.Equal(rows + 1, File.ReadAllLines(file).Length);
 
+                // A row of one column is shown and copied with an empty result.
+                app.Ui(() => app.Doc.actSetLogRange(new[] { new[] { "Only an action" } }));
+                Assert.Equal("Only an action", app.Ui(() => log.Items[0].Text));
+                Assert.Equal("Only an action", app.Log().Split('\n')[0].Split('\t')[0].Trim());
+
                 app.Ui(() => item("Clear").PerformClick());
                 Assert.Equal(0, app.Ui(() => log.Items.Count));
                 Assert.Equal(string.Empty, app.Log());

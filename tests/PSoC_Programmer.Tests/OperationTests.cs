@@ -33,6 +33,9 @@ namespace PSoC_Programmer.Tests
                 app.Ui(() => recent.DropDownItems.Cast<ToolStripItem>().Single(i => (string)i.Tag == first).PerformClick());
                 Assert.Equal(first, app.Doc.GetHexFile());
                 Assert.Equal(first, app.Doc.GetHexFileList()[0]);
+                // The list handed back as it was read keeps its files.
+                app.Ui(() => app.Doc.CacheHexFileList(app.Doc.GetHexFileList()));
+                Assert.Equal(new[] { first, second }, app.Doc.GetHexFileList().Take(2));
 
                 Dictionary<uint, List<byte>> blocks;
                 Assert.Equal(0, app.Doc.actHexGetDataBlocksInRange(0x0008, 0x1003, out blocks));
