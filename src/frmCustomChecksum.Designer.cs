@@ -36,7 +36,7 @@ namespace PSoC_Programmer
             this.label5 = new System.Windows.Forms.Label();
             this.erp = new System.Windows.Forms.ErrorProvider(this.components);
             this.panel1 = new System.Windows.Forms.Panel();
-            this.drvAddressRanges = new System.Windows.Forms.DataGridView();
+            this.dgvAddressRanges = new System.Windows.Forms.DataGridView();
             this.column_StartAddress = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.column_EndAddress = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
@@ -51,7 +51,7 @@ namespace PSoC_Programmer
             this.btnMoveRowDown = new System.Windows.Forms.ToolStripButton();
             ((System.ComponentModel.ISupportInitialize)(this.erp)).BeginInit();
             this.panel1.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.drvAddressRanges)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvAddressRanges)).BeginInit();
             this.contextMenuStrip1.SuspendLayout();
             this.toolStrip1.SuspendLayout();
             this.SuspendLayout();
@@ -83,20 +83,20 @@ namespace PSoC_Programmer
             // panel1
             // 
             this.panel1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
-            this.panel1.Controls.Add(this.drvAddressRanges);
+            this.panel1.Controls.Add(this.dgvAddressRanges);
             this.panel1.Controls.Add(this.toolStrip1);
             this.panel1.Location = new System.Drawing.Point(19, 57);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(434, 219);
             this.panel1.TabIndex = 3;
             // 
-            // drvAddressRanges
+            // dgvAddressRanges
             // 
-            this.drvAddressRanges.AllowUserToResizeColumns = false;
-            this.drvAddressRanges.AllowUserToResizeRows = false;
-            this.drvAddressRanges.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
-            this.drvAddressRanges.BackgroundColor = System.Drawing.SystemColors.Control;
-            this.drvAddressRanges.ClipboardCopyMode = System.Windows.Forms.DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
+            this.dgvAddressRanges.AllowUserToResizeColumns = false;
+            this.dgvAddressRanges.AllowUserToResizeRows = false;
+            this.dgvAddressRanges.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
+            this.dgvAddressRanges.BackgroundColor = System.Drawing.SystemColors.Control;
+            this.dgvAddressRanges.ClipboardCopyMode = System.Windows.Forms.DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
             columnHeadersCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             columnHeadersCellStyle.BackColor = System.Drawing.SystemColors.Control;
             columnHeadersCellStyle.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
@@ -104,12 +104,12 @@ namespace PSoC_Programmer
             columnHeadersCellStyle.SelectionBackColor = System.Drawing.SystemColors.Highlight;
             columnHeadersCellStyle.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
             columnHeadersCellStyle.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
-            this.drvAddressRanges.ColumnHeadersDefaultCellStyle = columnHeadersCellStyle;
-            this.drvAddressRanges.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-            this.drvAddressRanges.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.dgvAddressRanges.ColumnHeadersDefaultCellStyle = columnHeadersCellStyle;
+            this.dgvAddressRanges.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dgvAddressRanges.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.column_StartAddress,
             this.column_EndAddress});
-            this.drvAddressRanges.ContextMenuStrip = this.contextMenuStrip1;
+            this.dgvAddressRanges.ContextMenuStrip = this.contextMenuStrip1;
             defaultCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             defaultCellStyle.BackColor = System.Drawing.SystemColors.Window;
             defaultCellStyle.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
@@ -117,12 +117,12 @@ namespace PSoC_Programmer
             defaultCellStyle.SelectionBackColor = System.Drawing.SystemColors.Highlight;
             defaultCellStyle.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
             defaultCellStyle.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
-            this.drvAddressRanges.DefaultCellStyle = defaultCellStyle;
-            this.drvAddressRanges.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.drvAddressRanges.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
-            this.drvAddressRanges.Location = new System.Drawing.Point(0, 25);
-            this.drvAddressRanges.MultiSelect = false;
-            this.drvAddressRanges.Name = "drvAddressRanges";
+            this.dgvAddressRanges.DefaultCellStyle = defaultCellStyle;
+            this.dgvAddressRanges.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dgvAddressRanges.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
+            this.dgvAddressRanges.Location = new System.Drawing.Point(0, 25);
+            this.dgvAddressRanges.MultiSelect = false;
+            this.dgvAddressRanges.Name = "dgvAddressRanges";
             rowHeadersCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             rowHeadersCellStyle.BackColor = System.Drawing.SystemColors.Control;
             rowHeadersCellStyle.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
@@ -130,12 +130,12 @@ namespace PSoC_Programmer
             rowHeadersCellStyle.SelectionBackColor = System.Drawing.SystemColors.Highlight;
             rowHeadersCellStyle.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
             rowHeadersCellStyle.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
-            this.drvAddressRanges.RowHeadersDefaultCellStyle = rowHeadersCellStyle;
-            this.drvAddressRanges.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
-            this.drvAddressRanges.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-            this.drvAddressRanges.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.drvAddressRanges.Size = new System.Drawing.Size(434, 194);
-            this.drvAddressRanges.TabIndex = 3;
+            this.dgvAddressRanges.RowHeadersDefaultCellStyle = rowHeadersCellStyle;
+            this.dgvAddressRanges.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
+            this.dgvAddressRanges.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.dgvAddressRanges.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvAddressRanges.Size = new System.Drawing.Size(434, 194);
+            this.dgvAddressRanges.TabIndex = 3;
             // 
             // column_StartAddress
             // 
@@ -266,7 +266,7 @@ namespace PSoC_Programmer
             ((System.ComponentModel.ISupportInitialize)(this.erp)).EndInit();
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.drvAddressRanges)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvAddressRanges)).EndInit();
             this.contextMenuStrip1.ResumeLayout(false);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
@@ -280,7 +280,7 @@ namespace PSoC_Programmer
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.ErrorProvider erp;
         private System.Windows.Forms.Panel panel1;
-        private System.Windows.Forms.DataGridView drvAddressRanges;
+        private System.Windows.Forms.DataGridView dgvAddressRanges;
         private System.Windows.Forms.DataGridViewTextBoxColumn column_StartAddress;
         private System.Windows.Forms.DataGridViewTextBoxColumn column_EndAddress;
         private System.Windows.Forms.ToolStrip toolStrip1;

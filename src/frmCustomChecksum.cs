@@ -85,17 +85,17 @@ namespace PSoC_Programmer
             InitializeComponent();
 
             // Set up style for columns 0 and 1 - a hexadecimal address
-            DataGridViewCellStyle addressHexStyle = new DataGridViewCellStyle(drvAddressRanges.DefaultCellStyle);
+            DataGridViewCellStyle addressHexStyle = new DataGridViewCellStyle(dgvAddressRanges.DefaultCellStyle);
             // This X8 format applies only to non-string cell values. Addresses are stored as
             // already-formatted strings, so it does not change them.
             addressHexStyle.Format = "X8";
-            drvAddressRanges.DefaultCellStyle = addressHexStyle;
+            dgvAddressRanges.DefaultCellStyle = addressHexStyle;
 
             // Subscribe to events
-            drvAddressRanges.CellParsing += DgvAddressRangesOnCellParsing;
-            drvAddressRanges.CellEndEdit += DgvAddressRangesOnCellEndEdit;
-            drvAddressRanges.SelectionChanged += DgvAddressRangesOnSelectionChanged;
-            drvAddressRanges.MouseDown += DrvAddressRangesOnMouseDown;
+            dgvAddressRanges.CellParsing += DgvAddressRangesOnCellParsing;
+            dgvAddressRanges.CellEndEdit += DgvAddressRangesOnCellEndEdit;
+            dgvAddressRanges.SelectionChanged += DgvAddressRangesOnSelectionChanged;
+            dgvAddressRanges.MouseDown += DgvAddressRangesOnMouseDown;
             btnAddRow.Click += BtnAddRowOnClick;
             btnDeleteRow.Click += BtnDeleteRowOnClick;
             btnMoveRowUp.Click += BtnMoveRowUpOnClick;
@@ -154,8 +154,8 @@ namespace PSoC_Programmer
         {
             // Parse address values
             bool allRowsEmpty = true;
-            System.Collections.Generic.List<uint[]> addressRanges = new System.Collections.Generic.List<uint[]>(drvAddressRanges.RowCount);
-            for (int rowIndex = 0; rowIndex < drvAddressRanges.RowCount; rowIndex++)
+            System.Collections.Generic.List<uint[]> addressRanges = new System.Collections.Generic.List<uint[]>(dgvAddressRanges.RowCount);
+            for (int rowIndex = 0; rowIndex < dgvAddressRanges.RowCount; rowIndex++)
             {
                 uint startAddress, endAddress;
                 if (ParseRowAddressRange(rowIndex, out startAddress, out endAddress))
@@ -181,18 +181,18 @@ namespace PSoC_Programmer
         public bool SetAddressRanges(System.Collections.Generic.List<uint[]> addressRanges)
         {
             // The grid is cleared first, so a null argument leaves the dialog with no ranges.
-            drvAddressRanges.Rows.Clear();
+            dgvAddressRanges.Rows.Clear();
             if (addressRanges == null)
                 return false;
             // Parse address values
             foreach (uint[] range in addressRanges)
             {
                 if (range != null && range.Length >= 2)
-                    drvAddressRanges.Rows.Add(new object[] { ConvertIntToHexString(range[0]), ConvertIntToHexString(range[1]) });
+                    dgvAddressRanges.Rows.Add(new object[] { ConvertIntToHexString(range[0]), ConvertIntToHexString(range[1]) });
             }
             // Rows with a null or too-short array are skipped, so this returns false if nothing
             // was added even though the list was not null.
-            return drvAddressRanges.RowCount > 0;
+            return dgvAddressRanges.RowCount > 0;
         }
 
         /// <summary>
@@ -252,14 +252,13 @@ namespace PSoC_Programmer
         private bool ParseRowAddressRange(int rowIndex, out uint startAddress, out uint endAddress)
         {
             endAddress = 0;
-            // Despite its name, hasError is true on success here; each later check runs only while
-            // the earlier ones have passed.
-            bool hasError = ParseCellAddress(rowIndex, ColumnIndexStartAddress, out startAddress);
-            if (hasError)
-                hasError = ParseCellAddress(rowIndex, ColumnIndexEndAddress, out endAddress);
-            if (hasError)
-                hasError = endAddress > startAddress;
-            return hasError;
+            // Each later check runs only while the earlier ones have passed.
+            bool isParsed = ParseCellAddress(rowIndex, ColumnIndexStartAddress, out startAddress);
+            if (isParsed)
+                isParsed = ParseCellAddress(rowIndex, ColumnIndexEndAddress, out endAddress);
+            if (isParsed)
+                isParsed = endAddress > startAddress;
+            return isParsed;
         }
 
         /// <summary>
@@ -272,19 +271,18 @@ namespace PSoC_Programmer
         private bool ParseCellAddress(int rowIndex, int columnIndex, out uint address)
         {
             address = 0;
-            bool hasError = false;
-            if (drvAddressRanges.RowCount > rowIndex && drvAddressRanges.ColumnCount > columnIndex)
+            bool isParsed = false;
+            if (dgvAddressRanges.RowCount > rowIndex && dgvAddressRanges.ColumnCount > columnIndex)
             {
-                DataGridViewCell cell = drvAddressRanges.Rows[rowIndex].Cells[columnIndex];
-                // hasError is true on success. An empty or non-hex cell leaves the output address
-                // at 0 and returns false.
+                DataGridViewCell cell = dgvAddressRanges.Rows[rowIndex].Cells[columnIndex];
+                // An empty or non-hex cell leaves the output address at 0 and returns false.
                 if (cell != null && cell.Value != null && ConvertHexStringToInt(cell.Value.ToString(), out address)
                     && address >= MinAddress && address <= MaxAddress)
                 {
-                    hasError = true;
+                    isParsed = true;
                 }
             }
-            return hasError;
+            return isParsed;
         }
 
         /// <summary>
@@ -296,7 +294,7 @@ namespace PSoC_Programmer
         private bool ConvertHexStringToInt(string strValue, out uint intValue)
         {
             intValue = 0;
-            bool hasError = false;
+            bool isConverted = false;
             try
             {
                 // An optional "0x" prefix is stripped because NumberStyles.HexNumber does not
@@ -306,14 +304,14 @@ namespace PSoC_Programmer
                 // HexNumber allows surrounding whitespace but no sign. Values longer than 8 hex
                 // digits fail as overflow rather than being truncated.
                 if (uint.TryParse(strValue, NumberStyles.HexNumber, CultureInfo.CurrentCulture, out intValue))
-                    hasError = true;
+                    isConverted = true;
             }
             catch (Exception)
             {
             }
             // Returns true on success. The catch covers a null strValue, for which StartsWith
             // throws.
-            return hasError;
+            return isConverted;
         }
 
         /// <summary>
@@ -335,10 +333,10 @@ namespace PSoC_Programmer
         private void ValidateErrors()
         {
             // This flag is true while every row is valid. It is cleared by any bad cell, reversed
-            // range or overlap, and at the end it enables the OK button.
-            bool hasError = true;
+            // range or overlap, and at the end it enables the Calculate button.
+            bool isValid = true;
             System.Collections.Generic.List<uint[]> addresses = new System.Collections.Generic.List<uint[]>();
-            foreach (DataGridViewRow row in drvAddressRanges.Rows)
+            foreach (DataGridViewRow row in dgvAddressRanges.Rows)
             {
                 if (row != null && !row.IsNewRow)
                 {
@@ -371,7 +369,7 @@ namespace PSoC_Programmer
                     }
                     cellEndAddress.ErrorText = error;
 
-                    hasError &= isCorrectAddress && isCorrectEndAddress;
+                    isValid &= isCorrectAddress && isCorrectEndAddress;
 
                     if (isCorrectAddress && isCorrectEndAddress)
                     {
@@ -379,26 +377,24 @@ namespace PSoC_Programmer
                         // errors carry the message.
                         if (endAddress <= startAddress)
                         {
-                            hasError = false;
+                            isValid = false;
                             row.ErrorText = "End address must be greater than start address!";
                         }
                         else
                         {
                             // Check overlapping
-                            bool rowIsCorrect = false;
+                            bool isOverlapping = false;
                             foreach (uint[] addressRange in addresses)
                             {
                                 if (addressRange != null && addressRange.Length >= 2 &&
                                     startAddress <= addressRange[1] && endAddress >= addressRange[0])
                                 {
-                                    // Despite its name, rowIsCorrect being true means an overlap
-                                    // was found.
-                                    rowIsCorrect = true;
+                                    isOverlapping = true;
                                 }
                             }
-                            if (rowIsCorrect)
+                            if (isOverlapping)
                             {
-                                hasError = false;
+                                isValid = false;
                                 row.ErrorText = "Current address range overlaps with one of previous range!";
                             }
                             else
@@ -409,12 +405,12 @@ namespace PSoC_Programmer
                         addresses.Add(new uint[] { startAddress, endAddress });
                     }
                 }
-                else if (row != null && drvAddressRanges.RowCount == 1)
-                    hasError = false; // a range with empty start and end address
+                else if (row != null && dgvAddressRanges.RowCount == 1)
+                    isValid = false; // a range with empty start and end address
             }
 
-            btnCalculateChecksum.Enabled = hasError;
-            if (hasError)
+            btnCalculateChecksum.Enabled = isValid;
+            if (isValid)
             {
                 erp.SetError(btnCalculateChecksum, string.Empty);
                 btnCalculateChecksum.Enabled = true;
@@ -433,12 +429,12 @@ namespace PSoC_Programmer
         {
             // RowCount includes the new-row placeholder while AllowUserToAddRows is on, so the
             // real-row limit is effectively one below MaxRowsCount.
-            btnAddRow.Enabled = mnuItemAddRow.Enabled = drvAddressRanges.AllowUserToAddRows = (drvAddressRanges.RowCount < MaxRowsCount);
-            btnDeleteRow.Enabled = mnuItemDeleteRow.Enabled = (drvAddressRanges.SelectedRows.Count > 0 && !drvAddressRanges.SelectedRows[0].IsNewRow);
-            btnMoveRowUp.Enabled = mnuItemMoveRowUp.Enabled = (drvAddressRanges.SelectedRows.Count > 0 && !drvAddressRanges.SelectedRows[0].IsNewRow && drvAddressRanges.SelectedRows[0].Index > 0);
+            btnAddRow.Enabled = mnuItemAddRow.Enabled = dgvAddressRanges.AllowUserToAddRows = (dgvAddressRanges.RowCount < MaxRowsCount);
+            btnDeleteRow.Enabled = mnuItemDeleteRow.Enabled = (dgvAddressRanges.SelectedRows.Count > 0 && !dgvAddressRanges.SelectedRows[0].IsNewRow);
+            btnMoveRowUp.Enabled = mnuItemMoveRowUp.Enabled = (dgvAddressRanges.SelectedRows.Count > 0 && !dgvAddressRanges.SelectedRows[0].IsNewRow && dgvAddressRanges.SelectedRows[0].Index > 0);
             // The subtraction of 2 keeps the last real row from moving below the new-row
             // placeholder, which is always last.
-            btnMoveRowDown.Enabled = mnuItemMoveRowDown.Enabled = (drvAddressRanges.SelectedRows.Count > 0 && !drvAddressRanges.SelectedRows[0].IsNewRow && drvAddressRanges.SelectedRows[0].Index < drvAddressRanges.RowCount - 2);
+            btnMoveRowDown.Enabled = mnuItemMoveRowDown.Enabled = (dgvAddressRanges.SelectedRows.Count > 0 && !dgvAddressRanges.SelectedRows[0].IsNewRow && dgvAddressRanges.SelectedRows[0].Index < dgvAddressRanges.RowCount - 2);
         }
 
         /// <summary>
@@ -501,7 +497,7 @@ namespace PSoC_Programmer
             {
                 if (e.ColumnIndex == ColumnIndexStartAddress || e.ColumnIndex == ColumnIndexEndAddress)
                 {
-                    DataGridViewCell cell = drvAddressRanges.Rows[e.RowIndex].Cells[e.ColumnIndex];
+                    DataGridViewCell cell = dgvAddressRanges.Rows[e.RowIndex].Cells[e.ColumnIndex];
                     // Parse address
                     uint address;
                     string error;
@@ -545,16 +541,16 @@ namespace PSoC_Programmer
         /// </summary>
         /// <param name="sender">source of event</param>
         /// <param name="e">Data for mouse down event</param>
-        private void DrvAddressRangesOnMouseDown(object sender, MouseEventArgs e)
+        private void DgvAddressRangesOnMouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right)
             {
-                DataGridView.HitTestInfo hit = drvAddressRanges.HitTest(e.X, e.Y);
+                DataGridView.HitTestInfo hit = dgvAddressRanges.HitTest(e.X, e.Y);
                 // Selecting the row under the cursor before the context menu opens makes the menu
                 // items act on that row. Clicking outside any row leaves nothing selected.
-                drvAddressRanges.ClearSelection();
+                dgvAddressRanges.ClearSelection();
                 if (hit.RowIndex >= 0)
-                    drvAddressRanges.Rows[hit.RowIndex].Selected = true;
+                    dgvAddressRanges.Rows[hit.RowIndex].Selected = true;
             }
         }
 
@@ -567,12 +563,12 @@ namespace PSoC_Programmer
         {
             // This re-checks the limit because the context-menu item could be invoked regardless
             // of toolbar state.
-            if (drvAddressRanges.RowCount < MaxRowsCount)
+            if (dgvAddressRanges.RowCount < MaxRowsCount)
             {
                 // Add new row
-                int newRowIndex = drvAddressRanges.Rows.Add(new object[] { "", "" });
-                drvAddressRanges.Rows[newRowIndex].Selected = true;
-                drvAddressRanges.CurrentCell = drvAddressRanges.Rows[newRowIndex].Cells[0];
+                int newRowIndex = dgvAddressRanges.Rows.Add(new object[] { "", "" });
+                dgvAddressRanges.Rows[newRowIndex].Selected = true;
+                dgvAddressRanges.CurrentCell = dgvAddressRanges.Rows[newRowIndex].Cells[0];
 
                 ValidateErrors();
             }
@@ -586,18 +582,18 @@ namespace PSoC_Programmer
         /// <param name="e">Data for button click event</param>
         private void BtnDeleteRowOnClick(object sender, EventArgs e)
         {
-            if (drvAddressRanges.SelectedRows.Count > 0)
+            if (dgvAddressRanges.SelectedRows.Count > 0)
             {
-                int rowCount = drvAddressRanges.RowCount;
+                int rowCount = dgvAddressRanges.RowCount;
                 // MultiSelect is off in the designer, so at most one row is removed here. The
                 // new-row placeholder cannot be removed and is skipped.
-                foreach (DataGridViewRow row in drvAddressRanges.SelectedRows)
+                foreach (DataGridViewRow row in dgvAddressRanges.SelectedRows)
                 {
                     if (!row.IsNewRow)
-                        drvAddressRanges.Rows.Remove(row);
+                        dgvAddressRanges.Rows.Remove(row);
                 }
                 // Validation runs again only if something was actually removed.
-                if (drvAddressRanges.RowCount != rowCount)
+                if (dgvAddressRanges.RowCount != rowCount)
                 {
                     ValidateErrors();
                     ValidateButtons();
@@ -612,9 +608,9 @@ namespace PSoC_Programmer
         /// <param name="eventArgs">Data for button click event</param>
         private void BtnMoveRowUpOnClick(object sender, EventArgs eventArgs)
         {
-            if (drvAddressRanges.SelectedRows.Count > 0)
+            if (dgvAddressRanges.SelectedRows.Count > 0)
             {
-                DataGridViewRow row = drvAddressRanges.SelectedRows[0];
+                DataGridViewRow row = dgvAddressRanges.SelectedRows[0];
                 int oldRowIndex = row.Index;
                 if (oldRowIndex >= 1)
                 {
@@ -623,12 +619,12 @@ namespace PSoC_Programmer
                     // The row is removed and then inserted again because the grid has no move
                     // operation. Order matters for validation, since overlap is reported on the
                     // later row.
-                    drvAddressRanges.Rows.Remove(row);
-                    drvAddressRanges.Rows.Insert(rowNewIndex, row);
+                    dgvAddressRanges.Rows.Remove(row);
+                    dgvAddressRanges.Rows.Insert(rowNewIndex, row);
 
-                    drvAddressRanges.ClearSelection();
+                    dgvAddressRanges.ClearSelection();
                     row.Selected = true;
-                    drvAddressRanges.CurrentCell = row.Cells[0];
+                    dgvAddressRanges.CurrentCell = row.Cells[0];
 
                     ValidateErrors();
                     ValidateButtons();
@@ -643,22 +639,22 @@ namespace PSoC_Programmer
         /// <param name="eventArgs">Data for button click event</param>
         private void BtnMoveRowDownOnClick(object sender, EventArgs eventArgs)
         {
-            if (drvAddressRanges.SelectedRows.Count > 0)
+            if (dgvAddressRanges.SelectedRows.Count > 0)
             {
-                DataGridViewRow row = drvAddressRanges.SelectedRows[0];
+                DataGridViewRow row = dgvAddressRanges.SelectedRows[0];
                 int oldRowIndex = row.Index;
                 // Uses the same bound as ValidateButtons, so a row never swaps with the new-row
                 // placeholder.
-                if (oldRowIndex < drvAddressRanges.RowCount - 2)
+                if (oldRowIndex < dgvAddressRanges.RowCount - 2)
                 {
                     int rowNewIndex = oldRowIndex + 1;
 
-                    drvAddressRanges.Rows.Remove(row);
-                    drvAddressRanges.Rows.Insert(rowNewIndex, row);
+                    dgvAddressRanges.Rows.Remove(row);
+                    dgvAddressRanges.Rows.Insert(rowNewIndex, row);
 
-                    drvAddressRanges.ClearSelection();
+                    dgvAddressRanges.ClearSelection();
                     row.Selected = true;
-                    drvAddressRanges.CurrentCell = row.Cells[0];
+                    dgvAddressRanges.CurrentCell = row.Cells[0];
 
                     ValidateErrors();
                     ValidateButtons();

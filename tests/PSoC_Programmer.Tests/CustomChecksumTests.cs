@@ -57,7 +57,7 @@ namespace PSoC_Programmer.Tests
                 // The user types two ranges over the cached ones; a reversed one keeps Calculate disabled.
                 app.Doc.CacheCustomChecksumAddressRanges(new List<uint[]> { new uint[] { 0x2000, 0x2003 }, new uint[] { 0x3000, 0x3003 } });
                 frmCustomChecksum dialog = OpenDialog(app, out calculate);
-                DataGridView grid = app.Ui(() => dialog.Controls.Find("drvAddressRanges", true).Cast<DataGridView>().Single());
+                DataGridView grid = app.Ui(() => dialog.Controls.Find("dgvAddressRanges", true).Cast<DataGridView>().Single());
                 app.Ui(() => { Type(grid, 0, 0, "0"); Type(grid, 0, 1, "1F"); Type(grid, 1, 0, "0x1000"); Type(grid, 1, 1, "FFF"); });
                 Assert.False(app.Ui(() => calculate.Enabled));
                 // An end that does not end a word, then a start that does not begin one, keep it disabled too.
