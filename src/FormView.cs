@@ -132,10 +132,10 @@ namespace PSoC_Programmer
 		/// <summary>
 		/// Makes the view panel a child of the application form.
 		/// </summary>
-		/// <param name="x">Parent form.</param>
-		public void ConnectViewToForm(Form x)
+		/// <param name="container">Parent form.</param>
+		public void ConnectViewToForm(Form container)
 		{
-			panelView.Parent = x;
+			panelView.Parent = container;
 		}
 
 		/// <summary>
@@ -312,17 +312,6 @@ namespace PSoC_Programmer
 
             // Appends the local time to the action text, so "Program" becomes "Program at
             // 14:03:07" in the current culture's long time format.
-            if (showTime)
-                actions = string.Format("{0} at {1}", actions, DateTime.Now.ToLongTimeString());
-
-            XViewLog.InsertLogEntry(new string[] { actions, results }, rowType);
-		}
-
-		public virtual void actSetLogData1(string actions, string results, LogRowType rowType, bool showTime)
-		{
-            if (XViewLog == null) 
-                return;
-
             if (showTime)
                 actions = string.Format("{0} at {1}", actions, DateTime.Now.ToLongTimeString());
 
@@ -1032,12 +1021,7 @@ namespace PSoC_Programmer
             Rectangle r;
             try
             {
-                int o_X;
-                int o_Y;
-                o_X = (sender as ToolStripStatusLabel).Size.Width;
-                o_Y = (sender as ToolStripStatusLabel).Size.Height;
-                r = new Rectangle(0, 0, o_X, o_Y);
-                
+                r = new Rectangle(Point.Empty, (sender as ToolStripStatusLabel).Size);
             }
             catch
             {
@@ -1160,16 +1144,11 @@ namespace PSoC_Programmer
             if (doc.IsDocActive())
                 return;
             
-            int[] indecies = new int[XViewLog.SelectedIndices.Count];
-            XViewLog.SelectedIndices.CopyTo(indecies, 0);
+            int[] indices = new int[XViewLog.SelectedIndices.Count];
+            XViewLog.SelectedIndices.CopyTo(indices, 0);
 
-            int selectionSize = indecies.Length;
-            int[] dummy = new int[selectionSize];
-            for (int i = 0; i < selectionSize; i++) 
-                dummy[i] = indecies[i];
-           
             // The indices of the current log selection go to doc.
-            doc.actLogGridSetSelection(dummy);
+            doc.actLogGridSetSelection(indices);
 		}    		
 
         #region Context menu
