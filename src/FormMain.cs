@@ -35,7 +35,7 @@ namespace PSoC_Programmer
         {
             // COM HRESULT rule: any non-negative code counts as success, so S_FALSE (1) passes as
             // well as S_OK (0).
-            return hr >= 0 ? true : false;
+            return hr >= 0;
         }
 
         /*
@@ -43,7 +43,7 @@ namespace PSoC_Programmer
          */
         public IDocument GetDocument()
         {
-            return (IDocument)doc;
+            return doc;
         }
 
         public void SetStartedAsCOM( bool mode )
@@ -61,7 +61,7 @@ namespace PSoC_Programmer
 
             FormModern formModern = new FormModern();
             doc.AddView(formModern);
-            doc.CacheJtagBus(formModern.jtaG_BUS1);
+            doc.CacheJtagBus(formModern.jtagBus);
 
             string strErrorMsg;
             int hr = doc.Initialize(out strErrorMsg);

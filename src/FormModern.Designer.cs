@@ -103,7 +103,7 @@ namespace PSoC_Programmer
             this.btnJtagEnumerate = new Button();
             this.btnJtagLoad = new Button();
             this.btnJtagSave = new Button();
-            this.jtaG_BUS1 = new JTAG_BUS_CONTROL.JTAG_BUS();
+            this.jtagBus = new JTAG_BUS_CONTROL.JTAG_BUS();
             this.XViewLog = new ViewLogData();
             this.x_PopupMenu = new ContextMenuStrip(this.components);
             this.x_pmiClear = new ToolStripMenuItem("Clear");
@@ -255,10 +255,10 @@ namespace PSoC_Programmer
             this.btnJtagSave.Text = "Save...";
             this.btnJtagSave.Location = new Point(194, 8);
             this.btnJtagSave.Size = new Size(85, 23);
-            this.jtaG_BUS1.Location = new Point(8, 40);
-            this.jtaG_BUS1.Size = new Size(282, 300);
+            this.jtagBus.Location = new Point(8, 40);
+            this.jtagBus.Size = new Size(282, 300);
             this.pnlJtag.Dock = DockStyle.Fill;
-            this.pnlJtag.Controls.AddRange(new Control[] { this.btnJtagEnumerate, this.btnJtagLoad, this.btnJtagSave, this.jtaG_BUS1 });
+            this.pnlJtag.Controls.AddRange(new Control[] { this.btnJtagEnumerate, this.btnJtagLoad, this.btnJtagSave, this.jtagBus });
             this.tabJtag.Controls.Add(this.pnlJtag);
             //
             // tabControl
@@ -354,6 +354,6 @@ namespace PSoC_Programmer
         private Button btnJtagEnumerate;
         private Button btnJtagLoad;
         private Button btnJtagSave;
-        public JTAG_BUS_CONTROL.JTAG_BUS jtaG_BUS1;
+        public JTAG_BUS_CONTROL.JTAG_BUS jtagBus;
     }
 }

@@ -82,7 +82,7 @@ namespace PSoC_Programmer
             btnJtagEnumerate.Click += delegate { string[] ids; doc.actJtagEnumerateDevices(out ids); };
             btnJtagLoad.Click += btnJtagLoad_Click;
             btnJtagSave.Click += btnJtagSave_Click;
-            jtaG_BUS1.ActiveDeviceSelected += delegate (int device) { doc.actJtagSetBusConfig(device, jtaG_BUS1.IrLengths, jtaG_BUS1.DrLengths); };
+            jtagBus.ActiveDeviceSelected += delegate (int device) { doc.actJtagSetBusConfig(device, jtagBus.IrLengths, jtagBus.DrLengths); };
         }
 
         private void SetRadio(RadioButton rb, string text, object tag, int x, int y)

@@ -60,11 +60,9 @@ namespace PSoC_Programmer
         /// <returns>List of strings containing full path of files</returns>
         public List<String> GetFileList()
         {
-            List<String> fileList = new List<String>();
             // Returns the internal list itself, not a copy, so changes by the caller alter this
             // object's state.
-            fileList = FileList;
-            return fileList;
+            return FileList;
         }
 
         /// <summary>

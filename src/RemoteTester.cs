@@ -21,7 +21,7 @@ namespace PSoC_Programmer
             formMain = Program.frmMain;
             // The document is taken once, at construction, from the form that exists then.
             // Program.frmMain must already be created before any remote instance exists.
-            doc = (IDocument)formMain.GetDocument();
+            doc = formMain.GetDocument();
         }
 
         /// <summary>
@@ -899,10 +899,10 @@ namespace PSoC_Programmer
         /// <param name="Build">version build</param>
         public void GetBuildNo(out int Major, out int Minor, out int Patch, out int Build)
         {
-            int size;
+            int critical;
             // Reads the version from the local version file rather than from a connected device.
-            // The size output is discarded.
-            WebUpdate.GetPPversionLocal(WebUpdate.GetLocalVersionPath(), out Major, out Minor, out Patch, out Build, out size);
+            // The Critical output is discarded.
+            WebUpdate.GetPPversionLocal(WebUpdate.GetLocalVersionPath(), out Major, out Minor, out Patch, out Build, out critical);
         }
 
         /// <summary>
